@@ -1,0 +1,20 @@
+using System;
+using FenviTec.Publisher.Data.DataEntities;
+using FenviTec.Publisher.Data.DataManagers;
+
+namespace FenviTec.Publisher.WebUI.Windows
+{
+    //=========================================================================
+
+    public class UcGvManufacturersEditWindow : UcGvWindow<Manufacturers,ManufacturersManufacturer>
+    {
+
+        //=========================================================================
+        public override void OnInit(object sender, EventArgs e)
+        {
+            Em = new EmManufacturers();
+            base.OnInit(sender, e);
+        }
+
+    }
+}

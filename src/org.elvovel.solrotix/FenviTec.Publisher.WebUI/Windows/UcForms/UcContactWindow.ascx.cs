@@ -1,0 +1,82 @@
+using System;
+using System.Configuration;
+using System.Text;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+using FenviTec.Publisher.Data.DataEntities;
+using FenviTec.Publisher.Data.DataManagers;
+using FenviTec.Publisher.WebUI.Controllers;
+
+namespace FenviTec.Publisher.WebUI.Windows {
+	public class UcContactWindow : UcFormWindow {
+		private EmPeople _personManager;
+		private Authentication _authentication;
+
+		public TextBox NameField { get; set; }
+		public TextBox EmailAddressField { get; set; }
+		public TextBox SubjectField { get; set; }
+		public TextBox MessageField { get; set; }
+		public bool PopulateForm { get; set; }
+
+		public override void OnLoad(object sender, EventArgs e) {
+			_authentication = new Authentication();
+			_personManager = new EmPeople();
+			CurrentFormState = "blank";
+
+			if (PopulateForm && !UcPage.IsPostBack) {
+				var personId = _authentication.GetPersonId();
+				if (personId > 0) {
+					FillOutForm(personId);
+					CurrentFormState = "edit";
+				}
+			}
+
+			base.OnLoad(sender, e);
+		}
+
+		public override void SubmitClick(object sender, EventArgs e) {
+			CurrentFormState = "error";
+
+			if (!UcPage.IsValid) {
+				return;
+			}
+
+			HttpServerUtility server = HttpContext.Current.Server;
+			string name = server.HtmlEncode(NameField.Text);
+			string email = server.HtmlEncode(EmailAddressField.Text);
+			string subject = server.HtmlEncode(SubjectField.Text);
+			var message = new StringBuilder();
+
+			if (MessageField != null) {
+
+				message.AppendLine("From: ").Append(name).AppendLine();
+				message.AppendLine("Email: ").Append(email).AppendLine();
+				message.AppendLine("Date: ").Append(DateTime.Now.ToString("dd/MM/yy HH:mm")).AppendLine();
+				message.AppendLine(server.HtmlEncode(MessageField.Text));
+			}
+
+			if ( !string.IsNullOrEmpty( name ) && !string.IsNullOrEmpty( email ) && !string.IsNullOrEmpty( message.ToString() ) ) {
+				var mailController = new Email(email, ConfigurationManager.AppSettings["Admin_Email"], subject, message.ToString(), null);
+				if (mailController.Send()) {
+					CurrentFormState = "saved";
+				} else {
+					ErrorContentLabel.Text = mailController.Error;
+				}
+			}
+
+			base.SubmitClick(sender, e);
+			ClearFormControls(FieldSet);
+		}
+
+		private void FillOutForm(int personId) {
+			var personDataEntity = _personManager.SelectChildById(personId);
+			if (personDataEntity == null) {
+				return;
+			}
+
+			NameField.Text = personDataEntity.Name;
+			EmailAddressField.Text = personDataEntity.Email;
+		}
+	}
+}

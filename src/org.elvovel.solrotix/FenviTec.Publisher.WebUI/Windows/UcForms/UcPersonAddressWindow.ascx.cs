@@ -1,0 +1,96 @@
+using System;
+using FenviTec.Publisher.Data.DataEntities;
+using FenviTec.Publisher.Data.DataManagers;
+using FenviTec.Publisher.WebUI.Controllers;
+using System.Web;
+using System.Web.UI;
+using System.Web.UI.WebControls;
+
+namespace FenviTec.Publisher.WebUI.Windows {
+	public class UcPersonAddressWindow : UcFormWindow {
+		private readonly EmPeople _personManager;
+		private readonly Authentication _authentication;
+
+		public TextBox Address1Field { get; set; }
+		public TextBox Address2Field { get; set; }
+		public TextBox Address3Field { get; set; }
+		public TextBox CityField { get; set; }
+		public TextBox RegionField { get; set; }
+		public TextBox PostalCodeField { get; set; }
+		public TextBox TelNoField { get; set; }
+
+		public UcPersonAddressWindow() {
+			_authentication = new Authentication();
+			_personManager = new EmPeople();
+		}
+
+		public override void OnLoad(object sender, EventArgs e) {
+			CurrentFormState = "blank";
+
+			if (!UcPage.IsPostBack) {
+				var personId = _authentication.GetPersonId();
+				if (personId > 0) {
+					var personDataEntity = _personManager.SelectPersonById(personId);
+					if (personDataEntity.NoTimesLoggedIn > 0) {
+						FillOutForm(personId);
+						CurrentFormState = "edit";
+					}
+				}
+			}
+
+			base.OnLoad(sender, e);
+		}
+
+		public override void SubmitClick(object sender, EventArgs e) {
+			CurrentFormState = "error";
+
+			if (!UcPage.IsValid) {
+				return;
+			}
+
+			var personId = _authentication.GetPersonId();
+			if (personId > 0) {
+				var personDataEntity = _personManager.SelectChildById(personId);
+				personDataEntity.Address1 = HttpContext.Current.Server.HtmlEncode(Address1Field.Text);
+				personDataEntity.Address2 = HttpContext.Current.Server.HtmlEncode(Address2Field.Text);
+				personDataEntity.Address3 = HttpContext.Current.Server.HtmlEncode(Address3Field.Text);
+				personDataEntity.City = HttpContext.Current.Server.HtmlEncode(CityField.Text);
+				personDataEntity.Region = HttpContext.Current.Server.HtmlEncode(RegionField.Text);
+				personDataEntity.PostalCode = HttpContext.Current.Server.HtmlEncode(PostalCodeField.Text);
+				personDataEntity.TelNo = HttpContext.Current.Server.HtmlEncode(TelNoField.Text);
+
+				if (personDataEntity.ID > 0) {
+					personDataEntity.ID = _personManager.Update(personDataEntity);
+					if (personDataEntity.ID > 0) {
+						personDataEntity.ID = _authentication.UpdatePersonInfo(personDataEntity.ID);
+
+						CurrentFormState = "saved";
+					} else {
+						ErrorContent = _personManager.Message;
+					}
+				}
+			}
+
+			base.SubmitClick(sender, e);
+		}
+
+		private void FillOutForm(int personId) {
+			var personDataEntity = _personManager.SelectChildById(personId);
+			if (personDataEntity == null) {
+				return;
+			}
+
+			Address1Field.Text = personDataEntity.Address1;
+			Address2Field.Text = personDataEntity.Address2;
+			Address3Field.Text = personDataEntity.Address3;
+			CityField.Text = personDataEntity.City;
+			RegionField.Text = personDataEntity.Region;
+			PostalCodeField.Text = personDataEntity.PostalCode;
+			TelNoField.Text = personDataEntity.TelNo;
+
+			if (SubmitButton != null) {
+				SubmitButtonText = personDataEntity.NoTimesLoggedIn > 1 ? SubmitButtonEditText : SubmitButtonBlankText;
+			}
+		}
+	}
+}
