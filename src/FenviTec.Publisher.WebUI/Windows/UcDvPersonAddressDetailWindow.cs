@@ -2,7 +2,6 @@ using System;
 using System.Web.UI.WebControls;
 using FenviTec.Common.UI;
 using FenviTec.Common.Web.UI;
-using FenviTec.Publisher.Controllers.Managers;
 using FenviTec.Publisher.Data.DataEntities;
 using FenviTec.Publisher.Data.DataManagers;
 using FenviTec.Publisher.WebUI.Controllers;

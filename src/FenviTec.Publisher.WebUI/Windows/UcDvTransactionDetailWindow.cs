@@ -3,7 +3,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using FenviTec.Common.UI;
 using FenviTec.Common.Web.UI;
-using FenviTec.Publisher.Controllers.Managers;
 using FenviTec.Publisher.Data.DataEntities;
 using FenviTec.Publisher.Data.DataManagers;
 using FenviTec.Publisher.Data.Interfaces;

@@ -3,11 +3,9 @@ using System.Text;
 using System.Web.UI.WebControls;
 using FenviTec.Common.UI;
 using FenviTec.Common.Web.UI;
-using FenviTec.Publisher.Controllers.Managers;
 using FenviTec.Publisher.Data.DataEntities;
 using FenviTec.Publisher.Data.DataManagers;
 using FenviTec.Publisher.WebUI.Controllers;
-using IViewBase = FenviTec.Publisher.WebUI.ViewsInterfaces.IViewBase;
 
 namespace FenviTec.Publisher.WebUI.Windows
 {

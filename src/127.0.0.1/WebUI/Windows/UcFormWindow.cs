@@ -15,7 +15,6 @@ using FenviTec.Publisher.Common.Keys;
 using FenviTec.Publisher.Common.Security;
 using FenviTec.Publisher.Data;
 using FenviTec.Publisher.Data.DataManagers;
-using FenviTec.Publisher.Data.Exceptions;
 using FenviTec.Publisher.Data.Interfaces;
 using FenviTec.Publisher.WebUI.ViewsInterfaces;
 using FenviTec.Publisher.WebUI.WebControls;

@@ -3,11 +3,11 @@ using System.Collections.Generic;
 using System.Text;
 using System.Web;
 using System.Web.UI.WebControls;
+using FenviTec.Common.Data.Constants;
 using FenviTec.Common.System.Reflection;
 using FenviTec.Common.Web.UI.WebControls;
 using FenviTec.Publisher.Data.DataEntities;
 using FenviTec.Publisher.Data.DataManagers;
-using FenviTec.Publisher.WebUI.Pages.Profile;
 
 namespace FenviTec.Publisher.WebUI.Windows
 {

@@ -112,7 +112,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 						}
 
 						DateTime dateValue;
-						var val = DateTime.TryParse(pi.GetValue(p, null).ToString(), out dateValue) ? dateValue.ToString(DateFormat) : HttpContext.Current.Server.HtmlDecode(pi.GetValue(p, null).ToString());
+						var val = pi.PropertyType == typeof(DateTime) && DateTime.TryParse(pi.GetValue(p, null).ToString(), out dateValue) ? dateValue.ToString(DateFormat) : HttpContext.Current.Server.HtmlDecode(pi.GetValue(p, null).ToString());
 						if (val != null) {
 							pi.SetValue(p, Convert.ChangeType(val, pi.PropertyType), null);
 						}

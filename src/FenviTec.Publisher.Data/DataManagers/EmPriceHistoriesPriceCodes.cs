@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using FenviTec.Common.Data.Constants;
+using FenviTec.Publisher.Data.DataEntities;
+
+namespace FenviTec.Publisher.Data.DataManagers
+{
+    /// <summary>
+    /// Manages the price histories joined with their price codes and products; a change is stored in the price histories.
+    /// </summary>
+    public class EmPriceHistoriesPriceCodes : EmBase<PriceHistoriesPriceCode, PriceHistoriesPriceHistoryPriceCode>
+    {
+        /// <summary>
+        /// Creates the manager of the joined price histories.
+        /// </summary>
+        public EmPriceHistoriesPriceCodes()
+        {
+            KeyFieldName = "Code";
+            OrdinalFieldName = "Ordinal";
+        }
+
+        /// <summary>
+        /// Returns the joined price histories that match the filter expressions.
+        /// </summary>
+        public PriceHistoriesPriceHistoryPriceCode[] SelectPriceHistoriesPriceCodes(string filterExpressions)
+        {
+            return Select(null, null, filterExpressions);
+        }
+
+        /// <summary>
+        /// Returns the rows sorted on the named field.
+        /// </summary>
+        public List<PriceHistoriesPriceHistoryPriceCode> Sort(IEnumerable<PriceHistoriesPriceHistoryPriceCode> rows,
+                                                               string fieldName, OrderByDirections direction)
+        {
+            var comparer = new DataEntitiesDataEntityComparer<PriceHistoriesPriceHistoryPriceCode>(fieldName);
+            return (direction == OrderByDirections.Descending
+                        ? rows.OrderByDescending(row => row, comparer)
+                        : rows.OrderBy(row => row, comparer)).ToList();
+        }
+
+        public override int Insert(PriceHistoriesPriceHistoryPriceCode child)
+        {
+            return new EmPriceHistories().Insert(CopyFields(child, new PriceHistoriesPriceHistory()));
+        }
+
+        public override int Update(PriceHistoriesPriceHistoryPriceCode child)
+        {
+            var priceHistories = new EmPriceHistories();
+            PriceHistoriesPriceHistory priceHistory = priceHistories.SelectChildById(child.ID);
+            int id = priceHistory == null ? 0 : priceHistories.Update(CopyFields(child, priceHistory));
+            Message = id > 0 ? null : string.Format("Record {0} was not found.", child.ID);
+            return id;
+        }
+
+        protected override PriceHistoriesPriceCode Load()
+        {
+            var prices = new EmPrices().Select(null, null, null).ToDictionary(p => p.ID);
+            var products = new EmProducts().Select(null, null, null).ToDictionary(p => p.ID);
+            var rows = new List<PriceHistoriesPriceHistoryPriceCode>();
+
+            foreach (PriceHistoriesPriceHistory priceHistory in new EmPriceHistories().Select(null, null, null))
+            {
+                var row = CopyFields(priceHistory, new PriceHistoriesPriceHistoryPriceCode());
+                PricesPrice price;
+                if (prices.TryGetValue(priceHistory.PriceID, out price))
+                {
+                    row.Code = price.Code;
+                    row.Name = price.Name;
+                }
+
+                ProductsProduct product;
+                if (products.TryGetValue(priceHistory.ProductID, out product))
+                {
+                    CopyFields(product, row).ID = priceHistory.ID;
+                }
+
+                rows.Add(row);
+            }
+
+            return new PriceHistoriesPriceCode { Items = rows.ToArray() };
+        }
+
+        protected override void Save(PriceHistoriesPriceCode parent)
+        {
+            throw new NotSupportedException("The joined price histories are stored through the price histories.");
+        }
+    }
+}
