@@ -1,0 +1,1 @@
+<%@ Application Language="C#" Inherits="FenviTec.Publisher.WebUI.App.GlobalBase" %>
