@@ -1,0 +1,43 @@
+using System;
+using Xunit;
+
+namespace FenviTec.Publisher.Tests
+{
+    [Collection("Site")]
+    public class SiteFrameTests
+    {
+        private readonly SiteFixture _site;
+
+        public SiteFrameTests(SiteFixture site)
+        {
+            _site = site;
+        }
+
+        [Fact]
+        public void HomePageHasTheFrame()
+        {
+            string html = _site.NewBrowser().Get("Default.aspx");
+
+            Assert.Contains("Home | fenvitec.test", html);
+            Assert.Contains(">" + DateTime.Now.Year + "</span>", html);
+            Assert.Contains(">FenviTec</span>", html);
+            Assert.Contains("href=\"Common/Style/site.css\"", html);
+            Assert.Contains("http-equiv=\"P3P\" content=\"CP=&quot;NOI DSP", html);
+            Assert.Contains("name=\"keywords\" content=\"vending", html);
+            Assert.Contains("gtag('config', 'G-FENVITEC')", html);
+        }
+
+        [Fact]
+        public void BackOfficeNeedsAnAdministrator()
+        {
+            Browser browser = _site.NewBrowser();
+            browser.Get("Admin/Default.aspx");
+            Assert.EndsWith("/Login.aspx", browser.Url.AbsolutePath);
+
+            browser.Get("Login.aspx");
+            browser.Post(new System.Collections.Generic.Dictionary<string, string> { { "UsernameField", "member" }, { "PasswordField", "memberpass" } }, "SubmitButton");
+            browser.Get("Admin/Default.aspx");
+            Assert.EndsWith("/Login.aspx", browser.Url.AbsolutePath);
+        }
+    }
+}
