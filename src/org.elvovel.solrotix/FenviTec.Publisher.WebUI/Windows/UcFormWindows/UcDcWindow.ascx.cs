@@ -197,7 +197,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 		}
 
 		protected void DcControlItemUpdatingInserting(object sender, IOrderedDictionary values) {
-			foreach (DictionaryEntry pair in values) {
+			foreach (DictionaryEntry pair in new Hashtable(values)) {
 				if (pair.Value == null) {
 					continue;
 				}
