@@ -100,7 +100,7 @@ namespace FenviTec.Publisher.Tests
             Directory.Delete(RunDirectory, true);
         }
 
-        private static string RepositoryRoot()
+        internal static string RepositoryRoot()
         {
             var directory = new DirectoryInfo(AppDomain.CurrentDomain.BaseDirectory);
             while (!File.Exists(Path.Combine(directory.FullName, "start.sh")))

@@ -1,7 +1,6 @@
 using System;
 using System.Configuration;
 using System.Linq;
-using System.Web;
 using System.Web.Security;
 using FenviTec.Publisher.Data.DataEntities;
 
@@ -102,7 +101,7 @@ namespace FenviTec.Publisher.Data.DataManagers
             person.Password = HashPassword(person.Seed, password);
             person.RegisteredDateTime = DateTime.UtcNow;
             person.Roles = person.Roles ?? DefaultRoles;
-            person.RegisteredWebsite = person.RegisteredWebsite ?? HttpRuntime.AppDomainAppVirtualPath ?? "/";
+            person.RegisteredWebsite = person.RegisteredWebsite ?? "/";
             Person = person;
             return Insert(person);
         }

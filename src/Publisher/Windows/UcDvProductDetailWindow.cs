@@ -61,7 +61,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
         protected override void PopulateSelectedForeignValues()
         {
-            ProductsProduct prod = Em.SelectChildById((int)DvControl.SelectedValue);
+            ProductsProduct prod = Em.SelectChildById(SelectedValue);
             if (prod == null) return;
 
             if (ProductCatIDLabel != null)

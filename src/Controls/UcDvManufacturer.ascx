@@ -1,0 +1,34 @@
+<%@ Control Language="C#" Inherits="FenviTec.Publisher.WebUI.Windows.UcDvBase`2[[FenviTec.Publisher.Data.DataEntities.Manufacturers, FenviTec.Publisher.WebUI],[FenviTec.Publisher.Data.DataEntities.ManufacturersManufacturer, FenviTec.Publisher.WebUI]]" %>
+<%@ Import Namespace="FenviTec.Publisher.WebUI.Windows" %>
+<script runat="server">
+    protected override void OnInit(EventArgs e)
+    {
+        UcDetailsView = new UcDvManufacturerDetailWindow();
+        base.OnInit(e);
+    }
+</script>
+<fieldset id="FieldSet" runat="server">
+    <asp:Label ID="ErrorContentLabel" runat="server" CssClass="error" />
+    <asp:ObjectDataSource ID="DcDataSource" runat="server" TypeName="FenviTec.Publisher.Data.DataManagers.EmManufacturers"
+        DataObjectTypeName="FenviTec.Publisher.Data.DataEntities.ManufacturersManufacturer" SelectMethod="SelectById" UpdateMethod="Update" InsertMethod="Insert">
+        <SelectParameters>
+            <asp:Parameter Name="ID" Type="Int32" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
+    <asp:DetailsView ID="DvControl" runat="server" DataSourceID="DcDataSource" DataKeyNames="ID" AutoGenerateRows="false">
+        <Fields>
+            <asp:BoundField DataField="ID" HeaderText="ID" ReadOnly="true" InsertVisible="false" />
+            <asp:BoundField DataField="ManufacturerName" HeaderText="Name" />
+            <asp:BoundField DataField="Website" HeaderText="Website" />
+            <asp:BoundField DataField="TelNo" HeaderText="Tel. no." />
+            <asp:CommandField ShowEditButton="true" ShowInsertButton="true" />
+            <asp:TemplateField ShowHeader="false">
+                <ItemTemplate>
+                    <asp:Button ID="PrevButton" runat="server" CommandName="Previous" Text="&lt; Previous" CausesValidation="false" />
+                    <asp:Button ID="NextButton" runat="server" CommandName="Next" Text="Next &gt;" CausesValidation="false" />
+                    <asp:Button ID="ExitButton" runat="server" CommandName="Exit" Text="Back to the list" CausesValidation="false" />
+                </ItemTemplate>
+            </asp:TemplateField>
+        </Fields>
+    </asp:DetailsView>
+</fieldset>

@@ -1,0 +1,29 @@
+<%@ Control Language="C#" Inherits="FenviTec.Publisher.WebUI.Windows.UcGvBase`2[[FenviTec.Publisher.Data.DataEntities.Prices, FenviTec.Publisher.WebUI],[FenviTec.Publisher.Data.DataEntities.PricesPrice, FenviTec.Publisher.WebUI]]" %>
+<%@ Import Namespace="FenviTec.Publisher.WebUI.Windows" %>
+<script runat="server">
+    protected override void OnInit(EventArgs e)
+    {
+        UcGridView = new UcGvPriceEditWindow();
+        base.OnInit(e);
+    }
+</script>
+<fieldset id="FieldSet" runat="server">
+    <asp:Label ID="ErrorContentLabel" runat="server" CssClass="error" />
+    <asp:ObjectDataSource ID="DcDataSource" runat="server" TypeName="FenviTec.Publisher.Data.DataManagers.EmPrices"
+        DataObjectTypeName="FenviTec.Publisher.Data.DataEntities.PricesPrice" SelectMethod="Select" UpdateMethod="Update">
+        <SelectParameters>
+            <asp:Parameter Name="SortExpression" Type="String" />
+            <asp:Parameter Name="SortDirection" Type="String" />
+            <asp:Parameter Name="FilterExpressions" Type="String" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
+    <asp:GridView ID="GvControl" runat="server" DataSourceID="DcDataSource" DataKeyNames="ID" AutoGenerateColumns="false" AllowSorting="true" AllowPaging="true">
+        <Columns>
+            <asp:BoundField DataField="ID" HeaderText="ID" ReadOnly="true" SortExpression="ID" />
+            <asp:BoundField DataField="Code" HeaderText="Code" SortExpression="Code" />
+            <asp:BoundField DataField="Name" HeaderText="Name" SortExpression="Name" />
+            <asp:BoundField DataField="Ordinal" HeaderText="Ordinal" SortExpression="Ordinal" />
+            <asp:CommandField ShowEditButton="true" ShowSelectButton="true" />
+        </Columns>
+    </asp:GridView>
+</fieldset>

@@ -1,0 +1,30 @@
+<%@ Control Language="C#" Inherits="FenviTec.Publisher.WebUI.Windows.UcGvBase`2[[FenviTec.Publisher.Data.DataEntities.Suppliers, FenviTec.Publisher.WebUI],[FenviTec.Publisher.Data.DataEntities.SuppliersSupplier, FenviTec.Publisher.WebUI]]" %>
+<%@ Import Namespace="FenviTec.Publisher.WebUI.Windows" %>
+<script runat="server">
+    protected override void OnInit(EventArgs e)
+    {
+        UcGridView = new UcGvSuppliersEditWindow();
+        base.OnInit(e);
+    }
+</script>
+<fieldset id="FieldSet" runat="server">
+    <asp:Label ID="ErrorContentLabel" runat="server" CssClass="error" />
+    <asp:ObjectDataSource ID="DcDataSource" runat="server" TypeName="FenviTec.Publisher.Data.DataManagers.EmSuppliers"
+        DataObjectTypeName="FenviTec.Publisher.Data.DataEntities.SuppliersSupplier" SelectMethod="Select" UpdateMethod="Update">
+        <SelectParameters>
+            <asp:Parameter Name="SortExpression" Type="String" />
+            <asp:Parameter Name="SortDirection" Type="String" />
+            <asp:Parameter Name="FilterExpressions" Type="String" />
+        </SelectParameters>
+    </asp:ObjectDataSource>
+    <asp:GridView ID="GvControl" runat="server" DataSourceID="DcDataSource" DataKeyNames="ID" AutoGenerateColumns="false" AllowSorting="true" AllowPaging="true">
+        <Columns>
+            <asp:BoundField DataField="ID" HeaderText="ID" ReadOnly="true" SortExpression="ID" />
+            <asp:BoundField DataField="SupplierName" HeaderText="Name" SortExpression="SupplierName" />
+            <asp:BoundField DataField="ContactName" HeaderText="Contact" SortExpression="ContactName" />
+            <asp:BoundField DataField="Email" HeaderText="Email" SortExpression="Email" />
+            <asp:BoundField DataField="TelNo" HeaderText="Tel. no." SortExpression="TelNo" />
+            <asp:CommandField ShowEditButton="true" ShowSelectButton="true" />
+        </Columns>
+    </asp:GridView>
+</fieldset>

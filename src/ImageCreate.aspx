@@ -1,0 +1,1 @@
+<%@ Page Language="C#" Inherits="FenviTec.Publisher.WebUI.Windows.ImageCreateWindow" %>
