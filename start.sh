@@ -20,7 +20,7 @@ fi
 printf '<appSettings>\n  <add key="App_Path" value="%s" />\n</appSettings>\n' "$root" >"$root/App_Path.config"
 printf '<smtp deliveryMethod="Network">\n  <network host="127.0.0.1" port="%s" />\n</smtp>\n' "$smtp" >"$root/Smtp.config"
 
-mkdir -p "$run/mail" "$run/nginx"
+mkdir -p "$run/mail/new" "$run/mail/cur" "$run/mail/tmp" "$run/nginx"
 cat >"$run/nginx/nginx.conf" <<CONF
 daemon off;
 pid $run/nginx/nginx.pid;

@@ -5,6 +5,35 @@
     {
         UcDetailsView = new UcDvProductDetailWindow();
         base.OnInit(e);
+        DvControl.ItemCreated += SelectBoundValues;
+    }
+
+    // Mono binds the rows before it raises ItemCreated, where the window fills the drop-downs:
+    // each drop-down's bound value waits until then.
+    private readonly System.Collections.Generic.Dictionary<DropDownList, string> _boundValues = new System.Collections.Generic.Dictionary<DropDownList, string>();
+
+    protected void DropDownInit(object sender, EventArgs e)
+    {
+        ((DropDownList)sender).DataBinding += DropDownDataBinding;
+    }
+
+    private void DropDownDataBinding(object sender, EventArgs e)
+    {
+        var list = (DropDownList)sender;
+        if (DvControl.DataItem != null)
+        {
+            _boundValues[list] = Convert.ToString(DataBinder.Eval(DvControl.DataItem, list.ID.Substring(0, list.ID.Length - UcFormWindow.FieldSuffix.Length)));
+        }
+        list.SelectedValue = null;
+    }
+
+    private void SelectBoundValues(object sender, EventArgs e)
+    {
+        foreach (var pair in _boundValues)
+        {
+            pair.Key.SelectedValue = pair.Value;
+        }
+        _boundValues.Clear();
     }
 </script>
 <fieldset id="FieldSet" runat="server">
@@ -25,28 +54,28 @@
             <asp:BoundField DataField="SerialNo" HeaderText="Serial no." />
             <asp:TemplateField HeaderText="Category" SortExpression="ProductCatID">
                 <ItemTemplate><asp:Label ID="ProductCatIDLabel" runat="server" /></ItemTemplate>
-                <EditItemTemplate><asp:DropDownList ID="ProductCatIDField" runat="server" SelectedValue='<%# Bind("ProductCatID") %>' /></EditItemTemplate>
-                <InsertItemTemplate><asp:DropDownList ID="ProductCatIDField" runat="server" SelectedValue='<%# Bind("ProductCatID") %>' /></InsertItemTemplate>
+                <EditItemTemplate><asp:DropDownList ID="ProductCatIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("ProductCatID") %>' /></EditItemTemplate>
+                <InsertItemTemplate><asp:DropDownList ID="ProductCatIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("ProductCatID") %>' /></InsertItemTemplate>
             </asp:TemplateField>
             <asp:TemplateField HeaderText="Sub-category" SortExpression="ProductSubCatID">
                 <ItemTemplate><asp:Label ID="ProductSubCatIDLabel" runat="server" /></ItemTemplate>
-                <EditItemTemplate><asp:DropDownList ID="ProductSubCatIDField" runat="server" SelectedValue='<%# Bind("ProductSubCatID") %>' /></EditItemTemplate>
-                <InsertItemTemplate><asp:DropDownList ID="ProductSubCatIDField" runat="server" SelectedValue='<%# Bind("ProductSubCatID") %>' /></InsertItemTemplate>
+                <EditItemTemplate><asp:DropDownList ID="ProductSubCatIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("ProductSubCatID") %>' /></EditItemTemplate>
+                <InsertItemTemplate><asp:DropDownList ID="ProductSubCatIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("ProductSubCatID") %>' /></InsertItemTemplate>
             </asp:TemplateField>
             <asp:TemplateField HeaderText="Manufacturer" SortExpression="ManufacturerID">
                 <ItemTemplate><asp:Label ID="ManufacturerIDLabel" runat="server" /></ItemTemplate>
-                <EditItemTemplate><asp:DropDownList ID="ManufacturerIDField" runat="server" SelectedValue='<%# Bind("ManufacturerID") %>' /></EditItemTemplate>
-                <InsertItemTemplate><asp:DropDownList ID="ManufacturerIDField" runat="server" SelectedValue='<%# Bind("ManufacturerID") %>' /></InsertItemTemplate>
+                <EditItemTemplate><asp:DropDownList ID="ManufacturerIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("ManufacturerID") %>' /></EditItemTemplate>
+                <InsertItemTemplate><asp:DropDownList ID="ManufacturerIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("ManufacturerID") %>' /></InsertItemTemplate>
             </asp:TemplateField>
             <asp:TemplateField HeaderText="Supplier" SortExpression="SupplierID">
                 <ItemTemplate><asp:Label ID="SupplierIDLabel" runat="server" /></ItemTemplate>
-                <EditItemTemplate><asp:DropDownList ID="SupplierIDField" runat="server" SelectedValue='<%# Bind("SupplierID") %>' /></EditItemTemplate>
-                <InsertItemTemplate><asp:DropDownList ID="SupplierIDField" runat="server" SelectedValue='<%# Bind("SupplierID") %>' /></InsertItemTemplate>
+                <EditItemTemplate><asp:DropDownList ID="SupplierIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("SupplierID") %>' /></EditItemTemplate>
+                <InsertItemTemplate><asp:DropDownList ID="SupplierIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("SupplierID") %>' /></InsertItemTemplate>
             </asp:TemplateField>
             <asp:TemplateField HeaderText="Country of origin" SortExpression="CountryOfOriginID">
                 <ItemTemplate><asp:Label ID="CountryOfOriginIDLabel" runat="server" /></ItemTemplate>
-                <EditItemTemplate><asp:DropDownList ID="CountryOfOriginIDField" runat="server" SelectedValue='<%# Bind("CountryOfOriginID") %>' /></EditItemTemplate>
-                <InsertItemTemplate><asp:DropDownList ID="CountryOfOriginIDField" runat="server" SelectedValue='<%# Bind("CountryOfOriginID") %>' /></InsertItemTemplate>
+                <EditItemTemplate><asp:DropDownList ID="CountryOfOriginIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("CountryOfOriginID") %>' /></EditItemTemplate>
+                <InsertItemTemplate><asp:DropDownList ID="CountryOfOriginIDField" runat="server" OnInit="DropDownInit" SelectedValue='<%# Bind("CountryOfOriginID") %>' /></InsertItemTemplate>
             </asp:TemplateField>
             <asp:BoundField DataField="LocationID" HeaderText="Location ID" />
             <asp:BoundField DataField="CaseWeight" HeaderText="Case weight" />

@@ -12,7 +12,7 @@
             DobDayField = DobDayField, DobMonthField = DobMonthField, DobYearField = DobYearField, DobField = DobField, DobCusVal = DobCusVal,
             ReceiveEmailRow = ReceiveEmailRow, ReceiveEmailField = ReceiveEmailField, RememberMeRow = RememberMeRow, RememberMeField = RememberMeField,
             AcceptTandCRow = AcceptTandCRow, AcceptTandCField = AcceptTandCField, AcceptTandCVal = AcceptTandCVal,
-            AcceptPpRow = AcceptPpRow, AcceptPpField = AcceptPpField, AcceptPpVal = AcceptPpVal
+            AcceptPpRow = AcceptPpRow, AcceptPpField = AcceptPpField, AcceptPpVal = AcceptPpVal, MessageContentLabel = MessageContentLabel
         };
         base.OnInit(e);
     }
@@ -23,6 +23,7 @@
     <asp:Label ID="EditContentLabel" runat="server" />
     <asp:Label ID="SavedContentLabel" runat="server" />
     <asp:Label ID="ErrorContentLabel" runat="server" CssClass="error" />
+    <asp:Label ID="MessageContentLabel" runat="server" CssClass="error" />
     <asp:ValidationSummary ID="ValSum" runat="server" CssClass="error" />
     <div>
         <label for="<%= TitleField.ClientID %>">Title</label>

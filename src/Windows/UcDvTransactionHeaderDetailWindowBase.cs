@@ -66,7 +66,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
         protected override void PopulateSelectedForeignValues()
         {
-            var entity = Em.SelectChildById((int)DvControl.SelectedValue);
+            var entity = Em.SelectChildById(SelectedValue);
 
             if (Equals(entity, default(TChild)))
                 return;
@@ -167,11 +167,13 @@ namespace FenviTec.Publisher.WebUI.Windows
         private void GvDataSourceObjectSelecting(object sender,
                                                  ObjectDataSourceSelectingEventArgs e)
         {
+            var filterExpressions = FilterExpressions;
             SetFilterExpressions();
             var inputParams = e.InputParameters;
             inputParams[SortExpressionKey] = GvType.OrdinalFieldName;
             inputParams[SortDirectionKey] = GvType.OrdinalSortDirection;
             inputParams[FilterExpressionsKey] = FilterExpressions;
+            FilterExpressions = filterExpressions;
         }
 
         protected void GridViewRowDataBound(object sender, GridViewRowEventArgs e)

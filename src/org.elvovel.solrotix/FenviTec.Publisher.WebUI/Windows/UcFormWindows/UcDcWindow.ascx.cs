@@ -202,7 +202,8 @@ namespace FenviTec.Publisher.WebUI.Windows {
 					continue;
 				}
 				DateTime dtValue;
-				values[pair.Key] = DateTime.TryParse(pair.Value.ToString(), out dtValue) ? dtValue.ToString(DateFormat) : HttpContext.Current.Server.HtmlEncode(values[pair.Key].ToString());
+				var pi = typeof(TChild).GetProperty(pair.Key.ToString());
+				values[pair.Key] = pi != null && pi.PropertyType == typeof(DateTime) && DateTime.TryParse(pair.Value.ToString(), out dtValue) ? dtValue.ToString(DateFormat) : HttpContext.Current.Server.HtmlEncode(values[pair.Key].ToString());
 			}
 		}
 

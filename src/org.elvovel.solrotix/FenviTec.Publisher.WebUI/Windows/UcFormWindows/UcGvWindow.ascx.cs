@@ -188,7 +188,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 		
 		private void CancelSearch() {
 			ClearFormControls(SearchPanel);
-			DcDataSource.SelectParameters[FilterExpressionsKey].DefaultValue = DefaultFilterExpressions;
+			DcDataSource.SelectParameters[FilterExpressionsKey].DefaultValue = FilterExpressions = DefaultFilterExpressions;
 			GvControl.DataBind();
 		}
 
