@@ -72,7 +72,9 @@
             <asp:CheckBoxField DataField="Active" HeaderText="Active" SortExpression="Active" />
             <asp:CheckBoxField DataField="DirectDebitSetup" HeaderText="Direct debit" SortExpression="DirectDebitSetup" />
             <asp:CheckBoxField DataField="ReceiveEmail" HeaderText="E-mails" SortExpression="ReceiveEmail" />
-            <asp:ButtonField CommandName="Link" Text="Address" />
+            <asp:TemplateField>
+                <ItemTemplate><asp:LinkButton ID="LinkButton" runat="server" CommandName="Link" Text="Address" CausesValidation="false" /></ItemTemplate>
+            </asp:TemplateField>
             <asp:CommandField ShowEditButton="true" ShowSelectButton="true" />
         </Columns>
     </asp:GridView>
