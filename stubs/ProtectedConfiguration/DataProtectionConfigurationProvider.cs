@@ -1,3 +1,6 @@
+// Stand-in for the .NET Framework's DPAPI configuration provider, which Mono leaves unimplemented:
+// it lets AppUtil.EncryptConfig protect a Web.config section under Mono. Compiled into the site's
+// assembly (see src/FenviTec.Publisher.WebUI.csproj) and registered by name in src/Web.config.
 using System;
 using System.Collections.Specialized;
 using System.Configuration;
