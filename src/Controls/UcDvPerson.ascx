@@ -5,7 +5,6 @@
     {
         UcDetailsView = new UcDvPersonDetailWindow();
         base.OnInit(e);
-        DvControl.ItemCreated += SelectBoundValues;
         DvControl.ItemUpdating += (sender, args) => SetDateOfBirth(args.NewValues);
         DvControl.ItemInserting += (sender, args) => SetDateOfBirth(args.Values);
     }
@@ -19,34 +18,6 @@
         {
             values["DateOfBirthDateTime"] = dayMonth.Text.Trim() + "/" + year.Text.Trim();
         }
-    }
-
-    // Mono binds the rows before it raises ItemCreated, where the window fills the drop-downs:
-    // each drop-down's bound value waits until then.
-    private readonly System.Collections.Generic.Dictionary<DropDownList, string> _boundValues = new System.Collections.Generic.Dictionary<DropDownList, string>();
-
-    protected void DropDownInit(object sender, EventArgs e)
-    {
-        ((DropDownList)sender).DataBinding += DropDownDataBinding;
-    }
-
-    private void DropDownDataBinding(object sender, EventArgs e)
-    {
-        var list = (DropDownList)sender;
-        if (DvControl.DataItem != null)
-        {
-            _boundValues[list] = Convert.ToString(DataBinder.Eval(DvControl.DataItem, list.ID.Substring(0, list.ID.Length - UcFormWindow.FieldSuffix.Length)));
-        }
-        list.SelectedValue = null;
-    }
-
-    private void SelectBoundValues(object sender, EventArgs e)
-    {
-        foreach (var pair in _boundValues)
-        {
-            pair.Key.SelectedValue = pair.Value;
-        }
-        _boundValues.Clear();
     }
 </script>
 <fieldset id="FieldSet" runat="server">

@@ -12,7 +12,6 @@
                                 LinkUrlFilterExpressions = "InvoiceNo={1}"
                             };
         base.OnInit(e);
-        DvControl.ItemCreated += SelectBoundValues;
     }
 
     protected override void OnPreRender(EventArgs e)
@@ -20,34 +19,6 @@
         // a header being inserted has no transactions yet
         GvControl.Visible = DvControl.CurrentMode != DetailsViewMode.Insert;
         base.OnPreRender(e);
-    }
-
-    // Mono binds the rows before it raises ItemCreated, where the window fills the drop-downs:
-    // each drop-down's bound value waits until then (as in UcDvProduct.ascx).
-    private readonly System.Collections.Generic.Dictionary<DropDownList, string> _boundValues = new System.Collections.Generic.Dictionary<DropDownList, string>();
-
-    protected void DropDownInit(object sender, EventArgs e)
-    {
-        ((DropDownList)sender).DataBinding += DropDownDataBinding;
-    }
-
-    private void DropDownDataBinding(object sender, EventArgs e)
-    {
-        var list = (DropDownList)sender;
-        if (DvControl.DataItem != null)
-        {
-            _boundValues[list] = Convert.ToString(DataBinder.Eval(DvControl.DataItem, list.ID.Substring(0, list.ID.Length - UcFormWindow.FieldSuffix.Length)));
-        }
-        list.SelectedValue = null;
-    }
-
-    private void SelectBoundValues(object sender, EventArgs e)
-    {
-        foreach (var pair in _boundValues)
-        {
-            pair.Key.SelectedValue = pair.Value;
-        }
-        _boundValues.Clear();
     }
 </script>
 <fieldset id="FieldSet" runat="server">

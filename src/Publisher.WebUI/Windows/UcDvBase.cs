@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using FenviTec.Publisher.Data.Interfaces;
@@ -50,6 +51,9 @@ namespace FenviTec.Publisher.WebUI.Windows
             UcDetailsView.DcDataSource = DcDataSource;
             UcDetailsView.DvControl = DvControl;
             UcDetailsView.OnInit(this, e);
+
+            if (DvControl != null)
+                DvControl.ItemCreated += SelectBoundValues;
         }
 
 
@@ -95,6 +99,34 @@ namespace FenviTec.Publisher.WebUI.Windows
             }
             else
                 base.LoadControlState(state);
+        }
+
+        #endregion
+
+        #region Bound Drop Downs
+
+        // Mono binds the rows of a DetailsView before it raises ItemCreated, where the window fills the
+        // drop-downs: a drop-down whose OnInit is DropDownInit keeps its bound value until then.
+        private readonly Dictionary<DropDownList, string> _boundValues = new Dictionary<DropDownList, string>();
+
+        protected void DropDownInit(object sender, EventArgs e)
+        {
+            ((DropDownList)sender).DataBinding += DropDownDataBinding;
+        }
+
+        private void DropDownDataBinding(object sender, EventArgs e)
+        {
+            var list = (DropDownList)sender;
+            if (DvControl.DataItem != null)
+                _boundValues[list] = Convert.ToString(DataBinder.Eval(DvControl.DataItem, list.ID.Substring(0, list.ID.Length - UcFormWindow.FieldSuffix.Length)));
+            list.SelectedValue = null;
+        }
+
+        private void SelectBoundValues(object sender, EventArgs e)
+        {
+            foreach (var pair in _boundValues)
+                pair.Key.SelectedValue = pair.Value;
+            _boundValues.Clear();
         }
 
         #endregion
