@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
+using static FenviTec.Publisher.Tests.Forms;
 
 namespace FenviTec.Publisher.Tests
 {
@@ -28,7 +29,7 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void TransactionHeadersAreSortedSearchedAndSelected()
         {
-            Browser browser = LogIn("admin", "adminpass");
+            Browser browser = _site.LogIn("admin", "adminpass");
             const string grid = Main + "TransactionHeaders$GvControl";
             browser.Get("Admin/TransactionHeaders.aspx");
             Assert.True(Before(browser.Html, "INV-2026-0003", "INV-2026-0002") && Before(browser.Html, "INV-2026-0002", "INV-2026-0001"));
@@ -52,7 +53,7 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void AMemberSeesOnlyTheirOwnTransactions()
         {
-            Browser browser = LogIn("member", "memberpass");
+            Browser browser = _site.LogIn("member", "memberpass");
             browser.Get("Member/Transactions.aspx");
             Assert.Equal(new[] { "INV-2026-0003", "INV-2026-0001" }, Invoices(browser.Html));
             Assert.DoesNotContain("Edit$", browser.Html);
@@ -67,7 +68,7 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void TransactionHeaderDetailShowsNamesAndTotalsBrowsesEditsAndLinks()
         {
-            Browser browser = LogIn("admin", "adminpass");
+            Browser browser = _site.LogIn("admin", "adminpass");
             const string details = Main + "TransactionHeader$DvControl";
             browser.Get("Admin/TransactionHeaderDetail.aspx?ID=1");
             Assert.Equal("Greenfield Leisure Centre", Label(browser.Html, "OrgLabel"));
@@ -98,7 +99,7 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void TransactionDetailShowsTheProductBrowsesTheInvoiceAndSaves()
         {
-            Browser browser = LogIn("admin", "adminpass");
+            Browser browser = _site.LogIn("admin", "adminpass");
             const string page = "Admin/TransactionDetail.aspx?FilterExpressions=InvoiceNo%3dINV-2026-0003&ID=6";
             browser.Get(page);
             Assert.Equal("SP-MOT-24: Spiral Motor 24V", Label(browser.Html, "ProductIDLabel"));
@@ -116,7 +117,7 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void PeopleAreSearchedAndLeadToTheirDetailsAndAddresses()
         {
-            Browser browser = LogIn("admin", "adminpass");
+            Browser browser = _site.LogIn("admin", "adminpass");
             const string grid = Main + "People$GvControl";
             browser.Get("Admin/People.aspx");
             browser.Post(Fields(), "SearchShowButton");
@@ -141,7 +142,7 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void PersonDetailChecksTheYearOfBirthAndSaves()
         {
-            Browser browser = LogIn("admin", "adminpass");
+            Browser browser = _site.LogIn("admin", "adminpass");
             browser.Get("Admin/PersonDetail.aspx?ID=1");
             Assert.Contains("<td>12/04/1979</td>", browser.Html);
             browser.PostBack(Main + "Person$DvControl", "Edit$0");
@@ -160,7 +161,7 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void PersonAddressDetailSavesAndReturnsToPeople()
         {
-            Browser browser = LogIn("admin", "adminpass");
+            Browser browser = _site.LogIn("admin", "adminpass");
             browser.Get("Admin/PersonAddressDetail.aspx?ID=1");
             Assert.Contains("Unit 4, Canalside Trading Estate", browser.Html);
             browser.PostBack(Main + "PersonAddress$DvControl", "Edit$0");
@@ -173,7 +174,7 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void LogEntriesVendPointsAndVerificationResponsesAreListedSortedAndEdited()
         {
-            Browser browser = LogIn("admin", "adminpass");
+            Browser browser = _site.LogIn("admin", "adminpass");
             browser.Get("Admin/LogEntries.aspx");
             Assert.True(Before(browser.Html, "User member logged in.", "Administrator account created."));
             Assert.Contains("Page 1/1", browser.Html);
@@ -192,7 +193,7 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void EncryptConfigEncryptsTheConnectionStringsAndTheSiteStillWorks()
         {
-            Browser browser = LogIn("admin", "adminpass");
+            Browser browser = _site.LogIn("admin", "adminpass");
             browser.Get("Admin/EncryptConfig.aspx");
             browser.Post(Fields(), "EncryptButton");
             Assert.Contains("Encrypted section connectionStrings sucessfully", browser.Html);
@@ -203,7 +204,7 @@ namespace FenviTec.Publisher.Tests
             // the site restarts on the new Web.config (and forgets the roles): log in until the back office opens
             for (int attempt = 1; ; attempt++)
             {
-                browser = LogIn("admin", "adminpass");
+                browser = _site.LogIn("admin", "adminpass");
                 browser.Get("Admin/EncryptConfig.aspx");
                 if (browser.Url.AbsolutePath.EndsWith("/Admin/EncryptConfig.aspx") || attempt == 30)
                 {
@@ -216,25 +217,6 @@ namespace FenviTec.Publisher.Tests
             browser.Post(Fields(), "EncryptButton");
             Assert.Contains("Section connectionStrings is already encrypted", browser.Html);
             Assert.Contains("id=\"footer\"", browser.Get("Default.aspx"));
-        }
-
-        private Browser LogIn(string username, string password)
-        {
-            Browser browser = _site.NewBrowser();
-            browser.Get("Login.aspx");
-            browser.Post(Fields("UsernameField", username, "PasswordField", password), "SubmitButton");
-            return browser;
-        }
-
-        private static Dictionary<string, string> Fields(params string[] namesAndValues)
-        {
-            var fields = new Dictionary<string, string>();
-            for (int i = 0; i < namesAndValues.Length; i += 2)
-            {
-                fields[namesAndValues[i]] = namesAndValues[i + 1];
-            }
-
-            return fields;
         }
 
         private static bool Before(string html, string first, string second)
@@ -258,33 +240,10 @@ namespace FenviTec.Publisher.Tests
             return Regex.Match(html, "<span id=\"[^\"]*_" + id + "(_-1)?\">([^<]*)</span>").Groups[2].Value;
         }
 
-        private static string Row(string html, string text)
-        {
-            return Regex.Matches(html, "<tr.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(text)).Value;
-        }
-
-        /// <summary>Returns a grid command's argument (e.g. Edit$3) in the row that shows the text.</summary>
-        private static string RowCommand(string html, string text, string command)
-        {
-            return Regex.Match(Row(html, text), command + "\\$[0-9]+").Value;
-        }
-
         /// <summary>Returns the postback target of the control with the given ID in the row that shows the text.</summary>
         private static string RowTarget(string html, string text, string id)
         {
             return Regex.Match(Row(html, text), "__doPostBack\\(&#39;([^&]+\\$" + id + ")&#39;").Groups[1].Value;
-        }
-
-        /// <summary>Returns the name of the text box of a bound field, which has the field's header as its title.</summary>
-        private static string Box(string html, string title)
-        {
-            return Regex.Match(html, "name=\"([^\"]+)\" title=\"" + Regex.Escape(title) + "\"").Groups[1].Value;
-        }
-
-        /// <summary>Returns the postback target of a link such as Update.</summary>
-        private static string Link(string html, string text)
-        {
-            return Regex.Match(html, "__doPostBack\\(&#39;([^&]+)&#39;,&#39;&#39;\\)\">" + text + "<").Groups[1].Value;
         }
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static FenviTec.Publisher.Tests.Forms;
 
 namespace FenviTec.Publisher.Tests
 {
@@ -214,40 +215,7 @@ namespace FenviTec.Publisher.Tests
 
         private Browser Admin()
         {
-            Browser browser = _site.NewBrowser();
-            browser.Get("Login.aspx");
-            browser.Post(Fields("UsernameField", "admin", "PasswordField", "adminpass"), "SubmitButton");
-            return browser;
-        }
-
-        private static Dictionary<string, string> Fields(params string[] namesAndValues)
-        {
-            var fields = new Dictionary<string, string>();
-            for (int i = 0; i < namesAndValues.Length; i += 2)
-            {
-                fields[namesAndValues[i]] = namesAndValues[i + 1];
-            }
-
-            return fields;
-        }
-
-        /// <summary>Returns a grid command's argument (e.g. Edit$3) in the row that shows the text.</summary>
-        private static string RowCommand(string html, string text, string command)
-        {
-            string row = Regex.Matches(html, "<tr.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(text)).Value;
-            return Regex.Match(row, command + "\\$[0-9]+").Value;
-        }
-
-        /// <summary>Returns the name of the text box of a bound field, which has the field's header as its title.</summary>
-        private static string Box(string html, string title)
-        {
-            return Regex.Match(html, "name=\"([^\"]+)\" title=\"" + Regex.Escape(title) + "\"").Groups[1].Value;
-        }
-
-        /// <summary>Returns the postback target of a link such as Update or Insert.</summary>
-        private static string Link(string html, string text)
-        {
-            return Regex.Match(html, "__doPostBack\\(&#39;([^&]+)&#39;,&#39;&#39;\\)\">" + text + "<").Groups[1].Value;
+            return _site.LogIn("admin", "adminpass");
         }
     }
 }

@@ -11,6 +11,7 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Text.RegularExpressions;
 using Xunit;
+using static FenviTec.Publisher.Tests.Forms;
 
 namespace FenviTec.Publisher.Tests
 {
@@ -200,17 +201,6 @@ namespace FenviTec.Publisher.Tests
             Browser browser = LogIn("admin", "adminpass");
             browser.Get("Admin/Default.aspx");
             Assert.EndsWith("/Admin/Default.aspx", browser.Url.AbsolutePath);
-        }
-
-        private static Dictionary<string, string> Fields(params string[] namesAndValues)
-        {
-            var fields = new Dictionary<string, string>();
-            for (int i = 0; i < namesAndValues.Length; i += 2)
-            {
-                fields[namesAndValues[i]] = namesAndValues[i + 1];
-            }
-
-            return fields;
         }
 
         private static Dictionary<string, string> RegistrationFields(string username, string captcha)

@@ -70,6 +70,15 @@ namespace FenviTec.Publisher.Tests
             return new Browser(BaseUrl);
         }
 
+        /// <summary>Returns a new browser logged in as the given person.</summary>
+        public Browser LogIn(string username, string password)
+        {
+            Browser browser = NewBrowser();
+            browser.Get("Login.aspx");
+            browser.Post(Forms.Fields("UsernameField", username, "PasswordField", password), "SubmitButton");
+            return browser;
+        }
+
         /// <summary>
         /// Returns the mails in the sink that contain the text, waiting a little for them to arrive.
         /// </summary>
@@ -286,6 +295,46 @@ namespace FenviTec.Publisher.Tests
             Url = Response.RequestMessage.RequestUri;
             Html = Response.Content.ReadAsStringAsync().Result;
             return Html;
+        }
+    }
+
+    /// <summary>
+    /// Reads the site's forms and grids.
+    /// </summary>
+    public static class Forms
+    {
+        public static Dictionary<string, string> Fields(params string[] namesAndValues)
+        {
+            var fields = new Dictionary<string, string>();
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+            {
+                fields[namesAndValues[i]] = namesAndValues[i + 1];
+            }
+
+            return fields;
+        }
+
+        public static string Row(string html, string text)
+        {
+            return Regex.Matches(html, "<tr.*?</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(text)).Value;
+        }
+
+        /// <summary>Returns a grid command's argument (e.g. Edit$3) in the row that shows the text.</summary>
+        public static string RowCommand(string html, string text, string command)
+        {
+            return Regex.Match(Row(html, text), command + "\\$[0-9]+").Value;
+        }
+
+        /// <summary>Returns the name of the text box of a bound field, which has the field's header as its title.</summary>
+        public static string Box(string html, string title)
+        {
+            return Regex.Match(html, "name=\"([^\"]+)\" title=\"" + Regex.Escape(title) + "\"").Groups[1].Value;
+        }
+
+        /// <summary>Returns the postback target of a link such as Update or Insert.</summary>
+        public static string Link(string html, string text)
+        {
+            return Regex.Match(html, "__doPostBack\\(&#39;([^&]+)&#39;,&#39;&#39;\\)\">" + text + "<").Groups[1].Value;
         }
     }
 }
