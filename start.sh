@@ -51,6 +51,6 @@ trap 'kill $(jobs -p) 2>/dev/null; wait' EXIT
 trap 'exit 0' INT TERM
 /usr/bin/aiosmtpd -n -l "127.0.0.1:$smtp" -c aiosmtpd.handlers.Mailbox "$run/mail" &
 fastcgi-mono-server4 /applications=/:"$root" /socket=tcp:127.0.0.1:$fcgi >"$run/fastcgi.log" 2>&1 &
-nginx -c "$run/nginx/nginx.conf" &
+/usr/sbin/nginx -p "$run/nginx" -e "$run/nginx/error.log" -c "$run/nginx/nginx.conf" &
 echo "FenviTec Publisher on http://127.0.0.1:$port/ (mail in $run/mail/new); Ctrl-C stops it."
 wait
