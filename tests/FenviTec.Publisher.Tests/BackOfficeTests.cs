@@ -134,6 +134,8 @@ namespace FenviTec.Publisher.Tests
             Assert.EndsWith("ID=1", browser.Url.Query);
 
             browser.Get("Admin/People.aspx");
+            browser.Post(Fields(), "SearchShowButton");
+            browser.Post(Fields("NameField", "Harriet"), "SearchSubmitButton");
             browser.PostBack(grid, RowCommand(browser.Html, "member@fenvitec.test", "Select"));
             Assert.EndsWith("/Admin/PersonDetail.aspx", browser.Url.AbsolutePath);
             Assert.EndsWith("ID=2", browser.Url.Query);

@@ -29,9 +29,10 @@ namespace FenviTec.Publisher.Tests
             Browser browser = Admin();
             const string grid = Main + "Products$GvControl";
             browser.Get("Admin/Products.aspx");
-            Assert.True(browser.Html.IndexOf("VM-SNK-100") < browser.Html.IndexOf("SP-COIN-06"));
             browser.PostBack(grid, "Sort$ProductCode");
-            Assert.True(browser.Html.IndexOf("SP-COIN-06") < browser.Html.IndexOf("VM-SNK-100"));
+            Assert.True(browser.Html.IndexOf("SP-COIN-06") < browser.Html.IndexOf("SP-MOT-24"));
+            browser.PostBack(grid, "Sort$ProductCode");
+            Assert.True(browser.Html.IndexOf("VM-SNK-100") < browser.Html.IndexOf("VM-HDK-200"));
 
             browser.Post(Fields(), "SearchShowButton");
             browser.Post(Fields("ProductCatField", "2"), "SearchSubmitButton");
@@ -138,7 +139,11 @@ namespace FenviTec.Publisher.Tests
             const string details = Main + "PriceHistory$DvControl";
             browser.Get("Admin/PriceHistories.aspx");
             browser.PostBack(grid, "Sort$Price");
-            Assert.True(browser.Html.IndexOf("SP-MOT-24-RRP") < browser.Html.IndexOf("VM-SNK-100-RRP"));
+            Assert.Contains("SP-MOT-24-RRP", browser.Html);
+            Assert.DoesNotContain("VM-SNK-100-RRP", browser.Html);
+            browser.PostBack(grid, "Page$2");
+            Assert.Contains(">Page 2/2<", browser.Html);
+            Assert.Contains("VM-SNK-100-RRP", browser.Html);
 
             browser.Post(Fields(), "SearchShowButton");
             browser.Post(Fields("ProductField", "2"), "SearchSubmitButton");
