@@ -1,4 +1,5 @@
 using System;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace FenviTec.Publisher.Tests
@@ -25,6 +26,17 @@ namespace FenviTec.Publisher.Tests
             Assert.Contains("http-equiv=\"P3P\" content=\"CP=&quot;NOI DSP", html);
             Assert.Contains("name=\"keywords\" content=\"vending", html);
             Assert.Contains("gtag('config', 'G-FENVITEC')", html);
+            Assert.Contains("<li class=\"menuHighlighted\"><a href=\"/Login.aspx\">", _site.NewBrowser().Get("Register.aspx"));
+        }
+
+        [Fact]
+        public void BreadcrumbLeavesHomeOutOnTheLandingPagesSection()
+        {
+            string crumbs = Regex.Match(_site.NewBrowser().Get("PriceList.aspx"), "_SkipLink\"><img[^>]*></a>(.*?)<a id=").Groups[1].Value;
+            Assert.Equal("<span><a href=\"/ProductList.aspx\">Products</a></span><span> &gt; </span><span>Price list</span>", crumbs);
+
+            crumbs = Regex.Match(_site.NewBrowser().Get("Register.aspx"), "_SkipLink\"><img[^>]*></a>(.*?)<a id=").Groups[1].Value;
+            Assert.StartsWith("<span><a href=\"/Default.aspx\">Home</a></span>", crumbs);
         }
 
         [Fact]

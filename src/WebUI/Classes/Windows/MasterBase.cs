@@ -29,6 +29,8 @@ namespace FenviTec.Publisher.WebUI.Windows
         private readonly string _websitePath;
         private readonly string _organisationName;
 
+        private SiteMapNodeItem _previousItem;
+
         #endregion Private Fields
 
         #region Protected Fields
@@ -104,13 +106,21 @@ namespace FenviTec.Publisher.WebUI.Windows
                 // If the current node is the landing page or the current node is a descendant of the landing page node then
                 if (MainSiteMapPath.Provider.CurrentNode == MainSiteMapPath.Provider.RootNode.ChildNodes[0] || MainSiteMapPath.Provider.CurrentNode.IsDescendantOf(MainSiteMapPath.Provider.RootNode.ChildNodes[0]))
                 {
-                    // remove the home and the divider element
-                    if (e.Item.ItemIndex == 0 || (e.Item.ItemIndex == 1 && e.Item.ItemType.Equals(SiteMapNodeItemType.PathSeparator)))
+                    // remove the home and the divider element (Mono numbers the items from the current node
+                    // and creates the divider before home, so the divider is the item created next to home)
+                    if (e.Item.ItemType == SiteMapNodeItemType.Root || (_previousItem != null && _previousItem.ItemType == SiteMapNodeItemType.Root && e.Item.ItemType.Equals(SiteMapNodeItemType.PathSeparator)))
                     {
                         e.Item.Visible = false;
                     }
+
+                    if (e.Item.ItemType == SiteMapNodeItemType.Root && _previousItem != null && _previousItem.ItemType.Equals(SiteMapNodeItemType.PathSeparator))
+                    {
+                        _previousItem.Visible = false;
+                    }
                 }
             }
+
+            _previousItem = e.Item;
         }
 
         #endregion Event Handlers
