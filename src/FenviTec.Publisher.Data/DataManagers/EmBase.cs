@@ -91,7 +91,7 @@ namespace FenviTec.Publisher.Data.DataManagers
 
         public virtual TChild[] Select(string sortExpression, string sortDirection, string filterExpressions)
         {
-            IEnumerable<TChild> rows = Filter(Load().Items ?? new TChild[0], filterExpressions);
+            IEnumerable<TChild> rows = Filter(Load().Items, filterExpressions);
 
             if (string.IsNullOrEmpty(sortExpression))
             {
@@ -99,12 +99,16 @@ namespace FenviTec.Publisher.Data.DataManagers
                 sortDirection = OrdinalSortDirection;
             }
 
-            var comparer = new DataEntitiesDataEntityComparer<TChild>(sortExpression);
-            rows = Descending.Equals(sortDirection, StringComparison.OrdinalIgnoreCase)
-                       ? rows.OrderByDescending(row => row, comparer)
-                       : rows.OrderBy(row => row, comparer);
+            return OrderRows(rows, sortExpression, Descending.Equals(sortDirection, StringComparison.OrdinalIgnoreCase)).ToArray();
+        }
 
-            return rows.ToArray();
+        /// <summary>
+        /// Returns the rows ordered on the named field, keeping the order of equal rows.
+        /// </summary>
+        protected static IEnumerable<TChild> OrderRows(IEnumerable<TChild> rows, string fieldName, bool descending)
+        {
+            var comparer = new DataEntitiesDataEntityComparer<TChild>(fieldName);
+            return descending ? rows.OrderByDescending(row => row, comparer) : rows.OrderBy(row => row, comparer);
         }
 
         /// <summary>
@@ -118,7 +122,7 @@ namespace FenviTec.Publisher.Data.DataManagers
 
         public virtual TChild SelectChildById(int id)
         {
-            return (Load().Items ?? new TChild[0]).FirstOrDefault(row => row.ID == id);
+            return Load().Items.FirstOrDefault(row => row.ID == id);
         }
 
         public TParent SelectChildrenByFilterExpressions(string filterExpressions)
@@ -130,7 +134,7 @@ namespace FenviTec.Publisher.Data.DataManagers
 
         public int GetNewRecordId()
         {
-            TChild[] rows = Load().Items ?? new TChild[0];
+            TChild[] rows = Load().Items;
             return rows.Length == 0 ? 1 : rows.Max(row => row.ID) + 1;
         }
 
@@ -146,7 +150,7 @@ namespace FenviTec.Publisher.Data.DataManagers
             lock (string.Intern(FilePath))
             {
                 TParent parent = Load();
-                var rows = new List<TChild>(parent.Items ?? new TChild[0]);
+                var rows = new List<TChild>(parent.Items);
                 child.ID = GetNewRecordId();
                 rows.Add(child);
                 parent.Items = rows.ToArray();
@@ -163,11 +167,11 @@ namespace FenviTec.Publisher.Data.DataManagers
             lock (string.Intern(FilePath))
             {
                 TParent parent = Load();
-                TChild[] rows = parent.Items ?? new TChild[0];
+                TChild[] rows = parent.Items;
                 int index = Array.FindIndex(rows, row => row.ID == child.ID);
                 if (index < 0)
                 {
-                    Message = string.Format("Record {0} was not found.", child.ID);
+                    Message = NotFound(child.ID);
                     return 0;
                 }
 
@@ -185,7 +189,7 @@ namespace FenviTec.Publisher.Data.DataManagers
             TChild stored = SelectChildById(child.ID);
             if (Equals(stored, default(TChild)))
             {
-                Message = string.Format("Record {0} was not found.", child.ID);
+                Message = NotFound(child.ID);
                 return 0;
             }
 
@@ -201,24 +205,44 @@ namespace FenviTec.Publisher.Data.DataManagers
             return Update(stored);
         }
 
+        /// <summary>
+        /// Stores the fields of a joined row in the row with its ID in the set that the join reads them from.
+        /// </summary>
+        protected int UpdateStored<TStoredParent, TStoredChild>(EmBase<TStoredParent, TStoredChild> stored, TChild child)
+            where TStoredParent : IDataEntities<TStoredChild>
+            where TStoredChild : IDataEntity
+        {
+            TStoredChild row = stored.SelectChildById(child.ID);
+            int id = Equals(row, default(TStoredChild)) ? 0 : stored.Update(CopyFields(child, row));
+            Message = id > 0 ? null : NotFound(child.ID);
+            return id;
+        }
+
+        private static string NotFound(int id)
+        {
+            return string.Format("Record {0} was not found.", id);
+        }
+
         #endregion
 
         #region Storage
 
         /// <summary>
-        /// Reads the entity set from its XML file; an empty set when there is no file.
+        /// Reads the entity set from its XML file; an empty set when there is no file. Items is never null.
         /// </summary>
         protected virtual TParent Load()
         {
-            if (!File.Exists(FilePath))
+            TParent parent = Activator.CreateInstance<TParent>();
+            if (File.Exists(FilePath))
             {
-                return Activator.CreateInstance<TParent>();
+                using (var stream = File.OpenRead(FilePath))
+                {
+                    parent = (TParent)new XmlSerializer(typeof(TParent)).Deserialize(stream);
+                }
             }
 
-            using (var stream = File.OpenRead(FilePath))
-            {
-                return (TParent)new XmlSerializer(typeof(TParent)).Deserialize(stream);
-            }
+            parent.Items = parent.Items ?? new TChild[0];
+            return parent;
         }
 
         /// <summary>

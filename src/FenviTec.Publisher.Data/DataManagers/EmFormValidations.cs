@@ -12,7 +12,7 @@ namespace FenviTec.Publisher.Data.DataManagers
         /// </summary>
         public FormValidationsFormValidation SelectChildByKey(string key)
         {
-            return (Load().Items ?? new FormValidationsFormValidation[0]).FirstOrDefault(v => v.Key == key);
+            return Load().Items.FirstOrDefault(v => v.Key == key);
         }
     }
 }

@@ -64,7 +64,7 @@ namespace FenviTec.Publisher.Data.DataManagers
 
         public PeoplePerson SelectPersonBySessionGuid(string sessionGuid)
         {
-            return (Load().Items ?? new PeoplePerson[0]).FirstOrDefault(p => p.SessionGUID == sessionGuid);
+            return Load().Items.FirstOrDefault(p => p.SessionGUID == sessionGuid);
         }
 
         /// <summary>
@@ -72,7 +72,7 @@ namespace FenviTec.Publisher.Data.DataManagers
         /// </summary>
         public PeoplePerson SelectPersonByUsernameEmailMobile(string usernameEmailMobile)
         {
-            Person = (Load().Items ?? new PeoplePerson[0]).FirstOrDefault(
+            Person = Load().Items.FirstOrDefault(
                 p => IsSame(p.Username, usernameEmailMobile) || IsSame(p.Email, usernameEmailMobile) || IsSame(p.MobileNo, usernameEmailMobile));
             if (Person == null)
             {
@@ -91,7 +91,7 @@ namespace FenviTec.Publisher.Data.DataManagers
         /// </summary>
         public int InsertPerson(PeoplePerson person, string password)
         {
-            if ((Load().Items ?? new PeoplePerson[0]).Any(p => IsSame(p.Username, person.Username)))
+            if (Load().Items.Any(p => IsSame(p.Username, person.Username)))
             {
                 Message = "The username is already taken.";
                 return 0;

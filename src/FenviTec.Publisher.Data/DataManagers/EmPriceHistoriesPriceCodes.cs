@@ -34,10 +34,7 @@ namespace FenviTec.Publisher.Data.DataManagers
         public List<PriceHistoriesPriceHistoryPriceCode> Sort(IEnumerable<PriceHistoriesPriceHistoryPriceCode> rows,
                                                                string fieldName, OrderByDirections direction)
         {
-            var comparer = new DataEntitiesDataEntityComparer<PriceHistoriesPriceHistoryPriceCode>(fieldName);
-            return (direction == OrderByDirections.Descending
-                        ? rows.OrderByDescending(row => row, comparer)
-                        : rows.OrderBy(row => row, comparer)).ToList();
+            return OrderRows(rows, fieldName, direction == OrderByDirections.Descending).ToList();
         }
 
         public override int Insert(PriceHistoriesPriceHistoryPriceCode child)
@@ -47,11 +44,7 @@ namespace FenviTec.Publisher.Data.DataManagers
 
         public override int Update(PriceHistoriesPriceHistoryPriceCode child)
         {
-            var priceHistories = new EmPriceHistories();
-            PriceHistoriesPriceHistory priceHistory = priceHistories.SelectChildById(child.ID);
-            int id = priceHistory == null ? 0 : priceHistories.Update(CopyFields(child, priceHistory));
-            Message = id > 0 ? null : string.Format("Record {0} was not found.", child.ID);
-            return id;
+            return UpdateStored(new EmPriceHistories(), child);
         }
 
         protected override PriceHistoriesPriceCode Load()

@@ -22,11 +22,7 @@ namespace FenviTec.Publisher.Data.DataManagers
 
         public override int Update(ProductsProductPrices child)
         {
-            var products = new EmProducts();
-            ProductsProduct product = products.SelectChildById(child.ID);
-            int id = product == null ? 0 : products.Update(CopyFields(child, product));
-            Message = id > 0 ? null : string.Format("Record {0} was not found.", child.ID);
-            return id;
+            return UpdateStored(new EmProducts(), child);
         }
 
         protected override ProductsPrices Load()

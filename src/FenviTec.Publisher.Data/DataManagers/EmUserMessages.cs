@@ -18,7 +18,7 @@ namespace FenviTec.Publisher.Data.DataManagers
         /// </summary>
         public UserMessagesUserMessage SelectChildByKey(string key)
         {
-            return (Load().Items ?? new UserMessagesUserMessage[0]).FirstOrDefault(m => m.Key == key);
+            return Load().Items.FirstOrDefault(m => m.Key == key);
         }
 
         /// <summary>
