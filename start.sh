@@ -23,6 +23,7 @@ printf '<smtp deliveryMethod="Network">\n  <network host="127.0.0.1" port="%s" /
 mkdir -p "$run/mail/new" "$run/mail/cur" "$run/mail/tmp" "$run/nginx"
 cat >"$run/nginx/nginx.conf" <<CONF
 daemon off;
+user $(id -un) $(id -gn);
 pid $run/nginx/nginx.pid;
 error_log $run/nginx/error.log;
 events {}
