@@ -63,11 +63,28 @@ namespace FenviTec.Publisher.Tests
                 Assert.DoesNotContain("_" + row + "\"", browser.Html);
             }
 
-            browser.Post(Fields("SurnameField", "King", "DobDayField", "11"), "SubmitButton");
+            browser.Post(Fields("SurnameField", "O'Neill", "DobDayField", "11"), "SubmitButton");
             Assert.Contains("Your details are saved.", browser.Html);
             browser.Get("Member/Profile.aspx");
-            Assert.Contains("value=\"King\"", browser.Html);
+            Assert.Contains("value=\"O&#39;Neill\"", browser.Html);
             Assert.Contains("<option selected=\"selected\" value=\"11\">", browser.Html);
+
+            browser.Post(Fields(), "SubmitButton");
+            Assert.Contains("Your details are saved.", browser.Html);
+            browser.Get("Member/Profile.aspx");
+            Assert.Contains("value=\"O&#39;Neill\"", browser.Html);
+        }
+
+        [Fact]
+        public void ProfileRefusesAUsernameThatAnotherPersonHas()
+        {
+            Browser browser;
+            string username = Register(out browser);
+            browser.Post(Fields("UsernameField", "member", "SurnameField", "Taken"), "SubmitButton");
+            Assert.Contains("The username is already taken.", browser.Html);
+            browser.Get("Member/Profile.aspx");
+            Assert.Contains("value=\"" + username + "\"", browser.Html);
+            Assert.Contains("value=\"Lovelace\"", browser.Html);
         }
 
         [Fact]

@@ -91,9 +91,8 @@ namespace FenviTec.Publisher.Data.DataManagers
         /// </summary>
         public int InsertPerson(PeoplePerson person, string password)
         {
-            if (Load().Items.Any(p => IsSame(p.Username, person.Username)))
+            if (IsUsernameTaken(person))
             {
-                Message = "The username is already taken.";
                 return 0;
             }
 
@@ -107,10 +106,15 @@ namespace FenviTec.Publisher.Data.DataManagers
         }
 
         /// <summary>
-        /// Stores the person's details, and the new password when one is given.
+        /// Stores the person's details, and the new password when one is given; refuses a username that another person has.
         /// </summary>
         public int UpdatePerson(PeoplePerson person, string password)
         {
+            if (IsUsernameTaken(person))
+            {
+                return 0;
+            }
+
             if (!string.IsNullOrEmpty(password))
             {
                 person.Password = HashPassword(person.Seed, password);
@@ -118,6 +122,20 @@ namespace FenviTec.Publisher.Data.DataManagers
 
             Person = person;
             return Update(person);
+        }
+
+        /// <summary>
+        /// Tells whether another person has the person's username, and says so in the Message.
+        /// </summary>
+        private bool IsUsernameTaken(PeoplePerson person)
+        {
+            if (!Load().Items.Any(p => p.ID != person.ID && IsSame(p.Username, person.Username)))
+            {
+                return false;
+            }
+
+            Message = "The username is already taken.";
+            return true;
         }
 
         public void IncrementNoTimesLoggedIn()

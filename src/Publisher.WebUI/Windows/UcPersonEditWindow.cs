@@ -409,20 +409,20 @@ namespace FenviTec.Publisher.WebUI.Windows
                 if (TitleField != null)
                     TitleField.SelectedValue = existingPerson.Title;
                 if (NameField != null)
-                NameField.Text = existingPerson.Name;
+                NameField.Text = HttpContext.Current.Server.HtmlDecode(existingPerson.Name);
                 if (SurnameField != null)
-                    SurnameField.Text = existingPerson.Surname;
+                    SurnameField.Text = HttpContext.Current.Server.HtmlDecode(existingPerson.Surname);
                 if (OrgField != null)
-                    OrgField.Text = existingPerson.Organisation;
+                    OrgField.Text = HttpContext.Current.Server.HtmlDecode(existingPerson.Organisation);
                 if (EmailField != null)
-                    EmailField.Text = existingPerson.Email;
+                    EmailField.Text = HttpContext.Current.Server.HtmlDecode(existingPerson.Email);
 
                 UnParseDateTimeDropDowns(existingPerson.DateOfBirthDateTime, DobDayField, DobMonthField, DobYearField);
                     
                 if (UsernameField != null)
-                    UsernameField.Text = existingPerson.Username;
+                    UsernameField.Text = HttpContext.Current.Server.HtmlDecode(existingPerson.Username);
                 if (MobileNoField != null)
-                    MobileNoField.Text = existingPerson.MobileNo;
+                    MobileNoField.Text = HttpContext.Current.Server.HtmlDecode(existingPerson.MobileNo);
                 if (ReceiveEmailField != null)
                     ReceiveEmailField.Checked = existingPerson.ReceiveEmail;
                 

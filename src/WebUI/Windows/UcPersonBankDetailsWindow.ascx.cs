@@ -89,15 +89,15 @@ namespace FenviTec.Publisher.WebUI.Windows
             PeoplePerson person = _personManager.SelectChildById(personId);
             if (person == null) return;
 
-            BankNameField.Text = person.BankName;
-            Address1Field.Text = person.BankAddress1;
-            Address2Field.Text = person.BankAddress2;
-            Address3Field.Text = person.BankAddress3;
-            CityField.Text = person.BankCity;
-            RegionField.Text = person.BankRegion;
-            PostalCodeField.Text = person.BankPostalCode;
-            SortCodeField.Text = person.BankSortCode;
-            AccountNoField.Text = person.BankAccountNo;
+            BankNameField.Text = HttpContext.Current.Server.HtmlDecode(person.BankName);
+            Address1Field.Text = HttpContext.Current.Server.HtmlDecode(person.BankAddress1);
+            Address2Field.Text = HttpContext.Current.Server.HtmlDecode(person.BankAddress2);
+            Address3Field.Text = HttpContext.Current.Server.HtmlDecode(person.BankAddress3);
+            CityField.Text = HttpContext.Current.Server.HtmlDecode(person.BankCity);
+            RegionField.Text = HttpContext.Current.Server.HtmlDecode(person.BankRegion);
+            PostalCodeField.Text = HttpContext.Current.Server.HtmlDecode(person.BankPostalCode);
+            SortCodeField.Text = HttpContext.Current.Server.HtmlDecode(person.BankSortCode);
+            AccountNoField.Text = HttpContext.Current.Server.HtmlDecode(person.BankAccountNo);
 
             if (SubmitButton != null) SubmitButtonText = person.NoTimesLoggedIn > 1 ? SubmitButtonEditText : SubmitButtonBlankText;
         }

@@ -80,13 +80,13 @@ namespace FenviTec.Publisher.WebUI.Windows {
 				return;
 			}
 
-			Address1Field.Text = personDataEntity.Address1;
-			Address2Field.Text = personDataEntity.Address2;
-			Address3Field.Text = personDataEntity.Address3;
-			CityField.Text = personDataEntity.City;
-			RegionField.Text = personDataEntity.Region;
-			PostalCodeField.Text = personDataEntity.PostalCode;
-			TelNoField.Text = personDataEntity.TelNo;
+			Address1Field.Text = HttpContext.Current.Server.HtmlDecode(personDataEntity.Address1);
+			Address2Field.Text = HttpContext.Current.Server.HtmlDecode(personDataEntity.Address2);
+			Address3Field.Text = HttpContext.Current.Server.HtmlDecode(personDataEntity.Address3);
+			CityField.Text = HttpContext.Current.Server.HtmlDecode(personDataEntity.City);
+			RegionField.Text = HttpContext.Current.Server.HtmlDecode(personDataEntity.Region);
+			PostalCodeField.Text = HttpContext.Current.Server.HtmlDecode(personDataEntity.PostalCode);
+			TelNoField.Text = HttpContext.Current.Server.HtmlDecode(personDataEntity.TelNo);
 
 			if (SubmitButton != null) {
 				SubmitButtonText = personDataEntity.NoTimesLoggedIn > 1 ? SubmitButtonEditText : SubmitButtonBlankText;
