@@ -16,8 +16,8 @@ if [ "$root" != "$here/src" ]; then
     mkdir -p "$root/bin" && cp -r "$here/src/bin/." "$root/bin/"
 fi
 
-# machine-specific settings, kept out of git: the served root's path and the mail sink
-printf '<appSettings>\n  <add key="App_Path" value="%s" />\n</appSettings>\n' "$root" >"$root/App_Path.config"
+# machine-specific settings, kept out of git: the served root's path, the PayPal checkout stand-in and the mail sink
+printf '<appSettings>\n  <add key="App_Path" value="%s" />\n  <add key="PayPal_Url" value="http://127.0.0.1:%s/PayPal/checkout" />\n</appSettings>\n' "$root" "$port" >"$root/App_Path.config"
 printf '<smtp deliveryMethod="Network">\n  <network host="127.0.0.1" port="%s" />\n</smtp>\n' "$smtp" >"$root/Smtp.config"
 
 mkdir -p "$run/mail/new" "$run/mail/cur" "$run/mail/tmp" "$run/nginx"
@@ -38,6 +38,7 @@ http {
         listen 127.0.0.1:$port;
         root $root;
         location = / { return 302 /Default.aspx; }
+        include $here/stubs/PayPal/checkout.conf;
         location / {
             fastcgi_pass 127.0.0.1:$fcgi;
             include /etc/nginx/fastcgi_params;

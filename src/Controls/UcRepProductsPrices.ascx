@@ -29,7 +29,7 @@
                 <p><%# Text("ProductDescription") %></p>
                 <p>Code <%# Text("ProductCode") %>, model <%# Text("ModelNo") %></p>
                 <asp:DropDownList ID="PriceHistoryMerchantCode" runat="server" />
-                <fc:PayPalButton ID="PayPalButton" runat="server" Text="Buy" CommandName="Buy" CommandArgument='<%# Text("ID") %>' CausesValidation="false" />
+                <fc:PayPalButton ID="PayPalButton" runat="server" MerchantCodeControlID="PriceHistoryMerchantCode" Text="Buy" CommandName="Buy" CommandArgument='<%# Text("ID") %>' CausesValidation="false" />
             </li>
         </ItemTemplate>
         <FooterTemplate></ul></FooterTemplate>

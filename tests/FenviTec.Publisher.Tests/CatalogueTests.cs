@@ -213,9 +213,14 @@ namespace FenviTec.Publisher.Tests
             Assert.DoesNotContain("PriceHistoryMerchantCode", cups);
             Assert.All(items, item => Assert.Contains("PayPalButton", item));
 
-            browser.Post(Fields(), Regex.Match(albion, "name=\"([^\"]+PayPalButton)\"").Groups[1].Value);
-            Assert.True(browser.Response.IsSuccessStatusCode);
-            Assert.Contains("Albion Snackmaster 100", browser.Html);
+            browser.Post(Fields(), Regex.Match(cups, "name=\"([^\"]+PayPalButton)\"").Groups[1].Value);
+            Assert.EndsWith("/PriceList.aspx", browser.Url.AbsolutePath);
+
+            string merchantCode = Regex.Match(albion, "name=\"([^\"]+PriceHistoryMerchantCode)\"").Groups[1].Value;
+            browser.Post(Fields(merchantCode, "VM-SNK-100-TRD"), Regex.Match(albion, "name=\"([^\"]+PayPalButton)\"").Groups[1].Value);
+            Assert.EndsWith("/PayPal/checkout", browser.Url.AbsolutePath);
+            Assert.Contains("hosted_button_id: VM-SNK-100-TRD", browser.Html);
+            Assert.Contains("Nothing was paid.", browser.Html);
         }
 
         private Browser Admin()
