@@ -1,4 +1,3 @@
-using System;
 using System.Configuration;
 using System.Web;
 using System.Web.UI;
