@@ -186,23 +186,26 @@ namespace FenviTec.Publisher.Data.DataManagers
         /// </summary>
         public virtual int Update(TChild oldchild, TChild child)
         {
-            TChild stored = SelectChildById(child.ID);
-            if (Equals(stored, default(TChild)))
+            lock (string.Intern(FilePath))
             {
-                Message = NotFound(child.ID);
-                return 0;
-            }
-
-            foreach (PropertyInfo property in typeof(TChild).GetProperties().Where(p => p.CanWrite))
-            {
-                object value = property.GetValue(child, null);
-                if (!Equals(property.GetValue(oldchild, null), value))
+                TChild stored = SelectChildById(child.ID);
+                if (Equals(stored, default(TChild)))
                 {
-                    property.SetValue(stored, value, null);
+                    Message = NotFound(child.ID);
+                    return 0;
                 }
-            }
 
-            return Update(stored);
+                foreach (PropertyInfo property in typeof(TChild).GetProperties().Where(p => p.CanWrite))
+                {
+                    object value = property.GetValue(child, null);
+                    if (!Equals(property.GetValue(oldchild, null), value))
+                    {
+                        property.SetValue(stored, value, null);
+                    }
+                }
+
+                return Update(stored);
+            }
         }
 
         /// <summary>
@@ -233,11 +236,14 @@ namespace FenviTec.Publisher.Data.DataManagers
         protected virtual TParent Load()
         {
             TParent parent = Activator.CreateInstance<TParent>();
-            if (File.Exists(FilePath))
+            lock (string.Intern(FilePath))
             {
-                using (var stream = File.OpenRead(FilePath))
+                if (File.Exists(FilePath))
                 {
-                    parent = (TParent)new XmlSerializer(typeof(TParent)).Deserialize(stream);
+                    using (var stream = File.OpenRead(FilePath))
+                    {
+                        parent = (TParent)new XmlSerializer(typeof(TParent)).Deserialize(stream);
+                    }
                 }
             }
 

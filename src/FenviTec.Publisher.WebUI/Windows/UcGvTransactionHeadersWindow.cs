@@ -97,7 +97,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 {
                     filterText.Append(" and ");
                 }
-                filterText.AppendFormat("Name = {0}", name);
+                filterText.AppendFormat("Name = '{0}'", name.Replace("'", "''").Replace("{", "{{").Replace("}", "}}"));
             }
             string surname = WebUtils.GetValueFromControlAsString(SurnameField);
             if (!string.IsNullOrEmpty(surname))
@@ -106,7 +106,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 {
                     filterText.Append(" and ");
                 }
-                filterText.AppendFormat("Surname = {0}", surname);
+                filterText.AppendFormat("Surname = '{0}'", surname.Replace("'", "''").Replace("{", "{{").Replace("}", "}}"));
             }
             int location = WebUtils.GetValueFromControlAsInt(LocationField);
             if (location != 0)

@@ -62,7 +62,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         {
             var baseState = base.SaveControlState();
 
-            if (UcRepeaterView.ControlState != null)
+            if (UcRepeaterView != null && UcRepeaterView.ControlState != null)
             {
                 if (baseState != null)
                     return new Pair(baseState, UcRepeaterView.ControlState);

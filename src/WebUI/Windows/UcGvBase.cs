@@ -60,7 +60,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         {
             {
                 object basePcs = base.SaveControlState();
-                if (UcGridView.ControlState != null)
+                if (UcGridView != null && UcGridView.ControlState != null)
                 {
                     if (basePcs != null)
                     {

@@ -158,7 +158,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 
 		protected void DcDataSourceInserted(object sender, ObjectDataSourceStatusEventArgs e) {
 			int newId;
-			if (!int.TryParse(e.ReturnValue.ToString(), out newId)) {
+			if (!int.TryParse(Convert.ToString(e.ReturnValue), out newId)) {
 				return;
 			}
 
@@ -268,9 +268,9 @@ namespace FenviTec.Publisher.WebUI.Windows {
 
 		private string EncodeControlState() {
            var sbCs = new StringBuilder();
-           sbCs.Append(SortExpressionKey).Append(CsParamValSep).Append(SortExpression);
-           sbCs.Append(CsValSep).Append(SortDirectionKey).Append(CsParamValSep).Append(SortDirection);
-           sbCs.Append(CsValSep).Append(FilterExpressionsKey).Append(CsParamValSep).Append(FilterExpressions);
+           sbCs.Append(SortExpressionKey).Append(CsParamValSep).Append(HttpUtility.UrlEncode(SortExpression));
+           sbCs.Append(CsValSep).Append(SortDirectionKey).Append(CsParamValSep).Append(HttpUtility.UrlEncode(SortDirection));
+           sbCs.Append(CsValSep).Append(FilterExpressionsKey).Append(CsParamValSep).Append(HttpUtility.UrlEncode(FilterExpressions));
            sbCs.Append(CsValSep).Append(SelectedValueKey).Append(CsParamValSep).Append(SelectedValue);
 
            return sbCs.ToString();
@@ -303,7 +303,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 			string[] csSplit = _controlState.Split(new[] { CsValSep }, StringSplitOptions.None);
 			foreach (string s in csSplit) {
 				string[] paramValSplit = s.Split(new[] { CsParamValSep }, StringSplitOptions.None);
-				sl.Add(paramValSplit[0], paramValSplit[1]);
+				sl.Add(paramValSplit[0], HttpUtility.UrlDecode(paramValSplit[1]));
 			}
 
 			return sl;
