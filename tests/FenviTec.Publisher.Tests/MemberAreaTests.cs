@@ -209,7 +209,7 @@ namespace FenviTec.Publisher.Tests
             Browser browser = _site.NewBrowser();
             Assert.Equal("GIF8", Encoding.ASCII.GetString(Bytes(browser, "ImageCreate.aspx?text=Hello", "image/gif"), 0, 4));
             Assert.Equal(new byte[] { 0xFF, 0xD8, 0xFF }, Bytes(browser, "ImageCreate.aspx?text=Hello&type=jpeg", "image/jpeg").Take(3));
-            Assert.Contains("Type bmp not supported.", browser.Get("ImageCreate.aspx?text=Hello&type=bmp"));
+            Assert.Contains("Type bmp &amp; png not supported.", browser.Get("ImageCreate.aspx?text=Hello&type=bmp%20%26%20png"));
         }
 
         [Fact]

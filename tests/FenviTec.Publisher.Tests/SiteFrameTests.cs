@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -17,16 +18,24 @@ namespace FenviTec.Publisher.Tests
         [Fact]
         public void HomePageHasTheFrame()
         {
+            Directory.CreateDirectory(Path.Combine(_site.Root, "Common", "Javascript", "menu"));
+            File.WriteAllText(Path.Combine(_site.Root, "Common", "Javascript", "menu", "site.js"), "var site;");
             string html = _site.NewBrowser().Get("Default.aspx");
 
             Assert.Contains("Home | fenvitec.test", html);
             Assert.Contains(">" + DateTime.Now.Year + "</span>", html);
             Assert.Contains(">FenviTec</span>", html);
             Assert.Contains("href=\"Common/Style/site.css\"", html);
+            Assert.Contains("src=\"Common/Javascript/menu/site.js\"", html);
             Assert.Contains("http-equiv=\"P3P\" content=\"CP=&quot;NOI DSP", html);
             Assert.Contains("name=\"keywords\" content=\"vending", html);
             Assert.Contains("gtag('config', 'G-FENVITEC')", html);
             Assert.Contains("<li class=\"menuHighlighted\"><a href=\"/Login.aspx\">", _site.NewBrowser().Get("Register.aspx"));
+
+            Browser browser = _site.NewBrowser();
+            browser.Get("Login.aspx");
+            browser.PostBack("SubmitButton", "", Forms.Fields("UsernameField", "member", "PasswordField", "memberpass"));
+            Assert.EndsWith("/Default.aspx", browser.Url.AbsolutePath);
         }
 
         [Fact]

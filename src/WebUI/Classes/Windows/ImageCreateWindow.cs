@@ -19,10 +19,11 @@ namespace FenviTec.Publisher.WebUI.Windows
         #region Private Fields
 
         private const string ErrorMsgText = "No text defined. Add Querystring key/value pair e.g. text=Some%20text.";
-        private const string DefaultFont = "Ariel";
+        private const string DefaultFont = "Arial";
         private const float DefaultFontSize = 10f;
         private const string DefaultFontColor = "#000000";
         private const string DefaultBGColor = "#FFFFFF";
+        private const int MaxImageSize = 4000;
 
         #endregion Private Fields
 
@@ -101,6 +102,11 @@ namespace FenviTec.Publisher.WebUI.Windows
                 width = 1;
             }
 
+            if (width > MaxImageSize)
+            {
+                width = MaxImageSize;
+            }
+
             if (height <= 0)
             {
                 height = Convert.ToInt32(Math.Floor(font.GetHeight() * 1.25));
@@ -109,6 +115,11 @@ namespace FenviTec.Publisher.WebUI.Windows
             if (height < 1)
             {
                 height = 1;
+            }
+
+            if (height > MaxImageSize)
+            {
+                height = MaxImageSize;
             }
 
             // Create a new 24bit bitmap image
@@ -129,6 +140,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             g.FillRectangle(brush, 0, 0, width, height);
 
             // Set-up a brush using the font's color
+            brush.Dispose();
             brush = new SolidBrush(fontColor);
 
             // Text Alignment
@@ -155,9 +167,14 @@ namespace FenviTec.Publisher.WebUI.Windows
                     image.Save(httpContext.Response.OutputStream, ImageFormat.Jpeg);
                     break;
                 default:
-                    Response.Write("Type " + contentType + " not supported.");
+                    Response.Write("Type " + HttpUtility.HtmlEncode(contentType) + " not supported.");
                     break;
             }
+
+            brush.Dispose();
+            g.Dispose();
+            image.Dispose();
+            font.Dispose();
         }
 
         /// <summary>
@@ -195,7 +212,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         }
 
         /// <summary>
-        /// Returns the parsed querystring value in Url format, or String.Empty if non entered.
+        /// Returns the querystring value, already decoded by the request, or String.Empty if non entered.
         /// </summary>
         private string getQueryStringValue(string key)
         {
@@ -204,7 +221,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
             if (!string.IsNullOrEmpty(context.Request.QueryString[key]))
             {
-                returnValue = context.Server.UrlDecode(context.Request.QueryString[key]);
+                returnValue = context.Request.QueryString[key];
             }
 
             return returnValue;

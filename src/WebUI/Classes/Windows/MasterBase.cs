@@ -396,13 +396,13 @@ namespace FenviTec.Publisher.WebUI.Windows
                 
                 foreach (var filepath in files)
                 {
-                    var scriptControl = new HtmlGenericControl("script") { ID = Path.GetFileNameWithoutExtension(filepath) };
+                    var scriptControl = new HtmlGenericControl("script") { ID = Path.GetFileNameWithoutExtension(filepath) + "Javascript" };
 
                     var scriptCtrl = scriptControl;
                     scriptCtrl.Attributes.Add("type", "text/javascript");
 
                     // e.g. ../../Common/Javascript/AnalysisReportingPeriod.min.js
-                    scriptCtrl.Attributes.Add("src", GetRelativePrefix() + relativeJavascriptDir + "/" + Path.GetFileName(filepath));
+                    scriptCtrl.Attributes.Add("src", GetRelativePrefix() + relativeJavascriptDir + "/" + filepath.Substring(absoluteJavascriptDir.Length).TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/'));
 
                     Page.Header.Controls.AddAt(Page.Header.Controls.Count, scriptCtrl);
                 }
