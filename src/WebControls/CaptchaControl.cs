@@ -64,14 +64,14 @@ namespace FenviTec.Publisher.WebUI.WebControls
                         Replace(ConfigurationManager.AppSettings["App_Path"],
                                 string.Empty);
                 }
-                base.OnInit(e);
             }
+            base.OnInit(e);
         }
 
         private static string GetTempFilename()
         {
-            var dir = Path.Combine(ConfigurationManager.AppSettings["Asset_Dir"],
-                                   ConfigurationManager.AppSettings["Sound_Dir"]);
+            var dir = Path.Combine(ConfigurationManager.AppSettings["Asset_Dir"] ?? string.Empty,
+                                   ConfigurationManager.AppSettings["Sound_Dir"] ?? string.Empty);
             if (!string.IsNullOrEmpty(dir))
             {
                 dir = HttpServerUtilityHelper.MapPath(ConfigurationManager.AppSettings["App_Path"],

@@ -68,6 +68,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             var bodyText = _messageEntityManager.SelectPersonalisedMessageByKey("NewPasswordEmailText", person);
             if (string.IsNullOrEmpty(bodyText))
                 bodyText = GetDefaultNewPasswordEmail(person, password);
+            bodyText = bodyText.Replace("{Password}", password);
             var email = new Email(null,
                                   person.Email,
                                   subject,

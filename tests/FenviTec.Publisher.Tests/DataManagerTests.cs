@@ -104,13 +104,13 @@ namespace FenviTec.Publisher.Tests
             PeoplePerson person = new EmPeople().SelectPersonByUsernameEmailMobile("newcomer");
             Assert.Equal(id, person.ID);
             Assert.Equal(16, person.Seed.Length);
-            Assert.Equal(EmPeople.HashPassword(person.Seed, "secret1"), person.Password);
+            Assert.Equal(EmPeople.HashPassword(person.Seed, "Secret1"), person.Password);
 
             people = new EmPeople();
             people.SelectChildById(id);
             Assert.False(people.SetPasswordCheckOld("wrong", "other"));
             Assert.Equal("The old password does not match.", people.Message);
-            Assert.True(people.SetPasswordCheckOld("SECRET1", "other"));
+            Assert.True(people.SetPasswordCheckOld("Secret1", "other"));
             Assert.Equal(EmPeople.HashPassword(person.Seed, "other"), new EmPeople().SelectPersonById(id).Password);
 
             string pin = new Authentication().GetNewPin(new EmPeople().SelectPersonById(id));

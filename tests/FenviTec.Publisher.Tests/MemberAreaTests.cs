@@ -47,6 +47,7 @@ namespace FenviTec.Publisher.Tests
             Assert.Contains("value=\"" + username + "\"", browser.Html);
             Assert.Contains("Subject: Welcome to fenvitec.test", Assert.Single(_site.Mails("To: " + username + "@example.test")));
             Assert.Contains("To: admin@fenvitec.test", Assert.Single(_site.Mails("Username: " + username)));
+            Assert.EndsWith("/Login.aspx", LogIn(username, Password.ToLowerInvariant()).Url.AbsolutePath);
         }
 
         [Fact]
@@ -120,20 +121,23 @@ namespace FenviTec.Publisher.Tests
         {
             Browser browser;
             string username = Register(out browser);
-            browser.Get("Member/ChangePassword.aspx");
+            browser.Get("Member/ChangePassword.aspx?NextUrl=" + Uri.EscapeDataString("/ProductList.aspx?a=1&b=2"));
             browser.Post(Fields("OldPasswordField", "not-the-password", "PasswordField", "newpass1", "ConfirmPassField", "newpass1"), "SubmitButton");
             Assert.Contains("The old password does not match.", browser.Html);
             browser.Post(Fields("OldPasswordField", Password, "PasswordField", "newpass1", "ConfirmPassField", "newpass2"), "SubmitButton");
             Assert.Contains("New passwords do not match.", browser.Html);
-            browser.Post(Fields("OldPasswordField", Password, "PasswordField", "newpass1", "ConfirmPassField", "newpass1"), "SubmitButton");
-            Assert.Contains("Your password is changed.", browser.Html);
+            browser.Post(Fields("OldPasswordField", Password, "PasswordField", "NewPass1", "ConfirmPassField", "NewPass1"), "SubmitButton");
+            Assert.Equal("/ProductList.aspx?a=1&b=2", browser.Url.PathAndQuery);
 
-            Assert.EndsWith("/Default.aspx", LogIn(username, "newpass1").Url.AbsolutePath);
+            Assert.EndsWith("/Default.aspx", LogIn(username, "NewPass1").Url.AbsolutePath);
         }
 
         [Fact]
         public void NewPasswordIsMailedAndLetsThePersonIn()
         {
+            string messages = Path.Combine(_site.Root, "App_Data", "UserMessages.xml");
+            File.WriteAllText(messages, File.ReadAllText(messages).Replace("</UserMessages>",
+                "<UserMessage><ID>10</ID><Key>NewPasswordEmailText</Key><Message>Your new password is: {Password}</Message></UserMessage></UserMessages>"));
             Browser browser = _site.NewBrowser();
             browser.Get("NewPassword.aspx");
             browser.Post(Fields("UsernameField", "nobody-" + Guid.NewGuid().ToString("N")), "SubmitButton");

@@ -178,12 +178,12 @@ namespace FenviTec.Publisher.Data.DataManagers
         }
 
         /// <summary>
-        /// Hashes the seed and the lower-case password as Authentication checks it.
+        /// Hashes the seed and the password as Authentication checks it.
         /// </summary>
         public static string HashPassword(string seed, string password)
         {
             return FormsAuthentication.HashPasswordForStoringInConfigFile(
-                seed + (password ?? string.Empty).ToLower(),
+                seed + (password ?? string.Empty),
                 ConfigurationManager.AppSettings["Hash_Algorithm"]);
         }
 

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.Text;
 using System.Web;
 using System.Web.UI;
@@ -163,8 +164,8 @@ namespace FenviTec.Publisher.WebUI.Windows
 
         if (PassField != null && PassField.Enabled && PassField.Text.Length > 0)
         {
-            password = curContext.Server.HtmlEncode(PassField.Text).ToLower();
-            confirmPass = curContext.Server.HtmlEncode(ConfirmPassField.Text).ToLower();
+            password = curContext.Server.HtmlEncode(PassField.Text);
+            confirmPass = curContext.Server.HtmlEncode(ConfirmPassField.Text);
         }
         if (PassField == null || (PassField != null && PassField.Enabled && PassField.Text.Length <= 0))
         {
@@ -192,9 +193,6 @@ namespace FenviTec.Publisher.WebUI.Windows
 
             if (person != null)
             {
-                if (string.IsNullOrEmpty(username))
-                    username = person.MobileNo;
-
                 if (TitleField != null)
                     person.Title = curContext.Server.HtmlEncode(TitleField.SelectedValue);
                 if(NameField != null)
@@ -205,10 +203,13 @@ namespace FenviTec.Publisher.WebUI.Windows
                     person.Organisation = curContext.Server.HtmlEncode(OrgField.Text);
                 if(MobileNoField != null)
                     person.MobileNo = curContext.Server.HtmlEncode(MobileNoField.Text);
+                if (string.IsNullOrEmpty(username))
+                    username = person.MobileNo;
+                if (EmailField != null)
                     person.Email = email;
                 DateTime dob;
                 if (DobField != null &&
-                    DateTime.TryParse(curContext.Server.HtmlEncode(DobField.Text), out dob))
+                    DateTime.TryParseExact(curContext.Server.HtmlEncode(DobField.Text), DateFormat, CultureInfo.CurrentCulture, DateTimeStyles.None, out dob))
                     person.DateOfBirthDateTime = dob;
                 if (ReceiveEmailField != null && ReceiveEmailField.Enabled)
                     person.ReceiveEmail = ReceiveEmailField.Checked;
@@ -520,7 +521,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             dateString.Append(d.ToString());
             dateString.Append("/").Append(m.ToString());
             dateString.Append("/").Append(y.ToString());
-            DateTime.TryParse(dateString.ToString(), out now);
+            DateTime.TryParseExact(dateString.ToString(), "d/M/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out now);
         }
 
         return now;

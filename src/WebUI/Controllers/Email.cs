@@ -60,6 +60,8 @@ namespace FenviTec.Publisher.WebUI.Controllers
                     {
                         _error = NoHostError;
                     }
+                    smtpClient.Dispose();
+                    mailMsg.Dispose();
                 }
                 catch (SmtpException ex)
                 {

@@ -36,7 +36,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 if (personId > 0)
                 {
                     PeoplePerson person = _personManager.SelectPersonById(personId);
-                    if (person.NoTimesLoggedIn > 0)
+                    if (person != null && person.NoTimesLoggedIn > 0)
                     {
                         FillOutForm(personId);
                         CurrentFormState = "edit";
@@ -53,7 +53,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             int personId = _authentication.GetPersonId();
             if (personId > 0)
             {
-                PeoplePerson person = _personManager.SelectChildById(personId);
+                PeoplePerson person = _personManager.SelectChildById(personId) ?? new PeoplePerson();
                 person.BankName = HttpContext.Current.Server.HtmlEncode(BankNameField.Text);
                 person.BankAddress1 = HttpContext.Current.Server.HtmlEncode(Address1Field.Text);
                 person.BankAddress2 = HttpContext.Current.Server.HtmlEncode(Address2Field.Text);

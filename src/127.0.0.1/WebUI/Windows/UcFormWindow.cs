@@ -93,7 +93,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 string returnUrl = context.Request.QueryString[ReturnUrlKey];
                 if (string.IsNullOrEmpty(returnUrl) || IsLocalUrl(returnUrl))
                 {
-                    ReturnUrl = context.Server.HtmlEncode(returnUrl);
+                    ReturnUrl = returnUrl;
                 }
             }
 
@@ -102,7 +102,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 string nextUrl = context.Request.QueryString[NextUrlKey];
                 if (string.IsNullOrEmpty(nextUrl) || IsLocalUrl(nextUrl))
                 {
-                    NextUrl = context.Server.HtmlEncode(nextUrl);
+                    NextUrl = nextUrl;
                 }
             }
         }
@@ -189,6 +189,10 @@ namespace FenviTec.Publisher.WebUI.Windows
                 args.IsValid = string.Equals(context.Server.HtmlEncode(CaptchaField.Text),
                                              context.Server.HtmlEncode(context.Session[SessionKeys.Captcha].ToString()),
                                              StringComparison.InvariantCultureIgnoreCase);
+            }
+            else
+            {
+                args.IsValid = false;
             }
         }
 
@@ -279,12 +283,13 @@ namespace FenviTec.Publisher.WebUI.Windows
 
         private static string GetRedirectFilename(string filename, string argument)
         {
-            if (string.IsNullOrEmpty(argument))
+            if (string.IsNullOrEmpty(argument) || string.IsNullOrEmpty(filename))
             {
                 return filename;
             }
 
-            string newFilename = filename.Replace(".", argument + ".");
+            int extensionIndex = filename.LastIndexOf('.');
+            string newFilename = extensionIndex < 0 ? filename : filename.Insert(extensionIndex, argument);
 
             return newFilename;
         }
@@ -313,7 +318,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             {
                 if (childControl != null)
                 {
-                    if (childControl.GetType().BaseType == typeof(WebControl))
+                    if (childControl is WebControl)
                     {
                         WebControl childWebControl = (WebControl)childControl;
 
@@ -478,7 +483,8 @@ namespace FenviTec.Publisher.WebUI.Windows
                 if (childControl.GetType() == typeof(DropDownList))
                 {
                     DropDownList dropDownList = (DropDownList)childControl;
-                    string formValKeyName = childControl.ID.Substring(0, childControl.ID.IndexOf(FieldSuffix));
+                    int suffixIndex = (childControl.ID ?? string.Empty).IndexOf(FieldSuffix);
+                    string formValKeyName = suffixIndex > 0 ? childControl.ID.Substring(0, suffixIndex) : null;
                     
                     if (string.IsNullOrEmpty(formValKeyName))
                     {
@@ -568,6 +574,10 @@ namespace FenviTec.Publisher.WebUI.Windows
             if (!Equals(dataEntities, default(TParent)) && (dataEntities.Items != null))
             {
                 Array.Sort(dataEntities.Items, new DataEntitiesDataEntityComparer<TChild>(ordinalFieldName ?? emBase.OrdinalFieldName));
+                if (ordinalDirection == "Descending")
+                {
+                    Array.Reverse(dataEntities.Items);
+                }
                 
                 for (int i = 0; i < dataEntities.Items.Length; i++)
                 {

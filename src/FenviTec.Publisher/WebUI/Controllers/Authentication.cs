@@ -233,8 +233,6 @@ namespace FenviTec.Publisher.WebUI.Controllers
             }
             else
             {
-                password = password.ToLower();
-
                 hashedPasword =
                     FormsAuthentication.HashPasswordForStoringInConfigFile(
                         person.Seed + password,
@@ -370,7 +368,7 @@ namespace FenviTec.Publisher.WebUI.Controllers
 
             string rolesKey = SessionKeys.RolesKey + person.ID;
 
-            HttpContext.Current.Cache.Add (
+            HttpContext.Current.Cache.Insert (
                 rolesKey,
                 person.Roles.Split (','),
                 null,

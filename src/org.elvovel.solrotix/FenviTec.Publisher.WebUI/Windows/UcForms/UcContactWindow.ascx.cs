@@ -50,9 +50,9 @@ namespace FenviTec.Publisher.WebUI.Windows {
 
 			if (MessageField != null) {
 
-				message.AppendLine("From: ").Append(name).AppendLine();
-				message.AppendLine("Email: ").Append(email).AppendLine();
-				message.AppendLine("Date: ").Append(DateTime.Now.ToString("dd/MM/yy HH:mm")).AppendLine();
+				message.Append("From: ").Append(name).AppendLine();
+				message.Append("Email: ").Append(email).AppendLine();
+				message.Append("Date: ").Append(DateTime.Now.ToString("dd/MM/yy HH:mm")).AppendLine();
 				message.AppendLine(server.HtmlEncode(MessageField.Text));
 			}
 
@@ -66,7 +66,9 @@ namespace FenviTec.Publisher.WebUI.Windows {
 			}
 
 			base.SubmitClick(sender, e);
-			ClearFormControls(FieldSet);
+			if (CurrentFormState == "saved") {
+				ClearFormControls(FieldSet);
+			}
 		}
 
 		private void FillOutForm(int personId) {

@@ -31,7 +31,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 				var personId = _authentication.GetPersonId();
 				if (personId > 0) {
 					var personDataEntity = _personManager.SelectPersonById(personId);
-					if (personDataEntity.NoTimesLoggedIn > 0) {
+					if (personDataEntity != null && personDataEntity.NoTimesLoggedIn > 0) {
 						FillOutForm(personId);
 						CurrentFormState = "edit";
 					}
@@ -50,7 +50,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 
 			var personId = _authentication.GetPersonId();
 			if (personId > 0) {
-				var personDataEntity = _personManager.SelectChildById(personId);
+				var personDataEntity = _personManager.SelectChildById(personId) ?? new PeoplePerson();
 				personDataEntity.Address1 = HttpContext.Current.Server.HtmlEncode(Address1Field.Text);
 				personDataEntity.Address2 = HttpContext.Current.Server.HtmlEncode(Address2Field.Text);
 				personDataEntity.Address3 = HttpContext.Current.Server.HtmlEncode(Address3Field.Text);
