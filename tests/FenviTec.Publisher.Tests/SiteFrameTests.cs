@@ -20,6 +20,7 @@ namespace FenviTec.Publisher.Tests
         {
             Directory.CreateDirectory(Path.Combine(_site.Root, "Common", "Javascript", "menu"));
             File.WriteAllText(Path.Combine(_site.Root, "Common", "Javascript", "menu", "site.js"), "var site;");
+            File.WriteAllText(Path.Combine(_site.Root, "Common", "Javascript", "site.js"), "var site;");
             string html = _site.NewBrowser().Get("Default.aspx");
 
             Assert.Contains("Home | fenvitec.test", html);

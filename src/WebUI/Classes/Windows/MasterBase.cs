@@ -396,13 +396,15 @@ namespace FenviTec.Publisher.WebUI.Windows
                 
                 foreach (var filepath in files)
                 {
-                    var scriptControl = new HtmlGenericControl("script") { ID = Path.GetFileNameWithoutExtension(filepath) + "Javascript" };
+                    // e.g. Menu/AnalysisReportingPeriod.min.js
+                    var relativeFilepath = filepath.Substring(absoluteJavascriptDir.Length).TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/');
+                    var scriptControl = new HtmlGenericControl("script") { ID = Path.ChangeExtension(relativeFilepath, null).Replace('/', '_') + "Javascript" };
 
                     var scriptCtrl = scriptControl;
                     scriptCtrl.Attributes.Add("type", "text/javascript");
 
                     // e.g. ../../Common/Javascript/AnalysisReportingPeriod.min.js
-                    scriptCtrl.Attributes.Add("src", GetRelativePrefix() + relativeJavascriptDir + "/" + filepath.Substring(absoluteJavascriptDir.Length).TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/'));
+                    scriptCtrl.Attributes.Add("src", GetRelativePrefix() + relativeJavascriptDir + "/" + relativeFilepath);
 
                     Page.Header.Controls.AddAt(Page.Header.Controls.Count, scriptCtrl);
                 }
