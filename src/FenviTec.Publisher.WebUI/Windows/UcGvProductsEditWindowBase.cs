@@ -145,7 +145,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                     {
                         filterText.Append(" and ");
                     }
-                    filterText.AppendFormat("{0} LIKE '{1}'", "ModelNo", nountQty.Replace("'", "''").Replace("{", "{{").Replace("}", "}}"));
+                    filterText.AppendFormat("{0} LIKE '{1}'", "ModelNo", EscapeFilterValue(nountQty));
                 }
             }
             if (ProductCatField != null)

@@ -97,7 +97,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 {
                     filterText.Append(" and ");
                 }
-                filterText.AppendFormat("Name = '{0}'", name.Replace("'", "''").Replace("{", "{{").Replace("}", "}}"));
+                filterText.AppendFormat("Name = '{0}'", EscapeFilterValue(name));
             }
             string surname = WebUtils.GetValueFromControlAsString(SurnameField);
             if (!string.IsNullOrEmpty(surname))
@@ -106,7 +106,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 {
                     filterText.Append(" and ");
                 }
-                filterText.AppendFormat("Surname = '{0}'", surname.Replace("'", "''").Replace("{", "{{").Replace("}", "}}"));
+                filterText.AppendFormat("Surname = '{0}'", EscapeFilterValue(surname));
             }
             int location = WebUtils.GetValueFromControlAsInt(LocationField);
             if (location != 0)

@@ -166,17 +166,5 @@ namespace FenviTec.Publisher.WebUI.Windows
         }
 
         #endregion
-
-        #region private methods
-
-        /// <summary>
-        /// Escapes a free text value so that it can be used as a quoted literal in a filter expression.
-        /// </summary>
-        private static string EscapeFilterValue(string value)
-        {
-            return value.Replace("'", "''").Replace("{", "{{").Replace("}", "}}");
-        }
-
-        #endregion
     }
 }

@@ -250,6 +250,13 @@ namespace FenviTec.Publisher.WebUI.Windows {
 			FilterExpressions = sbFe.ToString();
 		}
 
+		/// <summary>
+		/// Escapes a free text value so that it can be used as a quoted literal in a filter expression.
+		/// </summary>
+		protected static string EscapeFilterValue(string value) {
+			return value.Replace("'", "''").Replace("{", "{{").Replace("}", "}}");
+		}
+
 		protected virtual void GetSortExpressionDirectionFiltersId() {
 			if (string.IsNullOrEmpty(SortExpression)) {
 				SortExpression = WebUtils.GetValueFromQueryStringAsString(SortExpressionKey);
