@@ -24,7 +24,7 @@ namespace FenviTec.Publisher.WebUI.Controllers
             Int32 pinSize;
             StringBuilder sb;
             byte[] buffer;
-            EmPeople pp;
+            EmPeople emPeople;
 
             pinSize = ConfigurationManager.AppSettings[@"Pin_generator_byte_size"].ToInt32 ();
             sb = new StringBuilder ();
@@ -43,26 +43,26 @@ namespace FenviTec.Publisher.WebUI.Controllers
                 }
             }
 
-            pp =
+            emPeople =
               new EmPeople
               {
                 Person = person
               };
 
-            return (!pp.SetPin(sb.ToString())) ? 
+            return (!emPeople.SetPin(sb.ToString())) ? 
                     null : 
                     sb.ToString ();
         }
 
         public string GetNewPassword (PeoplePerson person)
         {
-            EmPeople ep;
+            EmPeople emPeople;
             string password;
 
-            ep = new EmPeople (person);
+            emPeople = new EmPeople (person);
             password = GenerateNewPassword ();
 
-            return (!ep.SetPassword (password)) ? null : password;
+            return (!emPeople.SetPassword (password)) ? null : password;
         }
 
         public static string GenerateNewPassword ()
@@ -218,7 +218,7 @@ namespace FenviTec.Publisher.WebUI.Controllers
 
         private PeoplePerson AuthenticatePerson (string username, string password, bool rememberMe)
         {
-            String hashedPasword;
+            String hashedPassword;
             EmPeople emPeople;
             PeoplePerson person;
 
@@ -233,12 +233,12 @@ namespace FenviTec.Publisher.WebUI.Controllers
             }
             else
             {
-                hashedPasword =
+                hashedPassword =
                     FormsAuthentication.HashPasswordForStoringInConfigFile(
                         person.Seed + password,
                         ConfigurationManager.AppSettings[@"Hash_Algorithm"]);
 
-                if (hashedPasword == person.Password)
+                if (hashedPassword == person.Password)
                 {
                     person.SessionGUID = Guid.NewGuid().ToString();
 

@@ -25,11 +25,11 @@ namespace FenviTec.Publisher.WebUI.Windows
                 context.Session[SessionKeys.Captcha] != null)
             {
                 // Stream content directly to output.
-                var snd = new Captcha((string) context.Session[SessionKeys.Captcha]);
+                var captcha = new Captcha((string) context.Session[SessionKeys.Captcha]);
                 Response.Clear();
                 Response.ContentType = "audio/wav";
-                Stream file = snd.SoundStream;
-                snd.Dispose();
+                Stream file = captcha.SoundStream;
+                captcha.Dispose();
 
                 file.Seek(0, SeekOrigin.Begin);
                 long length;

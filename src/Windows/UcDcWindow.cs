@@ -127,17 +127,17 @@ namespace FenviTec.Publisher.WebUI.Windows {
 				return;
 			}
 
-			var oParent = (TChild) e.InputParameters[0];
-			var nParent = (TChild) e.InputParameters[1];
+			var oldChild = (TChild) e.InputParameters[0];
+			var newChild = (TChild) e.InputParameters[1];
 			foreach (Parameter p in DcDataSource.UpdateParameters) {
 				var pi = child.GetType().GetProperty(p.Name);
 				if (pi == null) {
 					continue;
 				}
 
-				pi.SetValue(oParent, pi.GetValue(child, null), null);
-				if (pi.PropertyType == typeof(string) && pi.GetValue(nParent, null) == null) {
-					pi.SetValue(nParent, string.Empty, null);
+				pi.SetValue(oldChild, pi.GetValue(child, null), null);
+				if (pi.PropertyType == typeof(string) && pi.GetValue(newChild, null) == null) {
+					pi.SetValue(newChild, string.Empty, null);
 				}
 			}
 

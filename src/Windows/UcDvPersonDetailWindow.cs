@@ -36,9 +36,8 @@ namespace FenviTec.Publisher.WebUI.Windows
             // edit tasks
             if (YearRanVal != null)
             {
-                var MaxRangeVal = DateTime.Now.Year.ToString();
                 YearRanVal.MinimumValue = (DateTime.Now.Year - 100).ToString();
-                YearRanVal.MaximumValue = MaxRangeVal;
+                YearRanVal.MaximumValue = DateTime.Now.Year.ToString();
                 YearRanVal.ErrorMessage = string.Format(
                     "Please enter a value between {0} and {1}", 
                     YearRanVal.MinimumValue, YearRanVal.MaximumValue);

@@ -25,27 +25,29 @@ namespace FenviTec.Publisher.WebUI.Windows
             if (entity == null) return;
             if (ProductIDLabel != null)
             {
-                EmProducts ppemproducts = new EmProducts();
-                var entityproduct = ppemproducts.SelectChildById(entity.ProductID);
-                if (entityproduct != null) ProductIDLabel.Text = string.Format("{0}: {1}", entityproduct.ProductCode,entityproduct.ProductName);
+                EmProducts emProducts = new EmProducts();
+                var entityProduct = emProducts.SelectChildById(entity.ProductID);
+                if (entityProduct != null) ProductIDLabel.Text = string.Format("{0}: {1}", entityProduct.ProductCode,entityProduct.ProductName);
             }
             if (PriceIDLabel != null)
             {
-                EmPrices ppemprices = new EmPrices();var entityprice = ppemprices.SelectChildById(entity.PriceID);
-                if (entityprice != null) PriceIDLabel.Text = entityprice.Name;
+                EmPrices emPrices = new EmPrices();
+                var entityPrice = emPrices.SelectChildById(entity.PriceID);
+                if (entityPrice != null) PriceIDLabel.Text = entityPrice.Name;
             }
         }
         protected override void PopulateDropDownsFromEntityManagers()
         {
             if (ProductIDField != null)
             {
-                IEmBase<Products, ProductsProduct> ppemproducts = new EmProducts();
-                UcFormWindow.PopulateDropDownListFromEntity(ppemproducts, null, ppemproducts.IdFieldName, ppemproducts.TextFieldNames,
+                IEmBase<Products, ProductsProduct> emProducts = new EmProducts();
+                UcFormWindow.PopulateDropDownListFromEntity(emProducts, null, emProducts.IdFieldName, emProducts.TextFieldNames,
                     ProductIDField, DropDownFirstText, "0");
             }
             if (PriceIDField != null)
             {
-                IEmBase<Prices, PricesPrice> ppemprices = new EmPrices();UcFormWindow.PopulateDropDownListFromEntity(ppemprices, null, ppemprices.IdFieldName, ppemprices.TextFieldNames,
+                IEmBase<Prices, PricesPrice> emPrices = new EmPrices();
+                UcFormWindow.PopulateDropDownListFromEntity(emPrices, null, emPrices.IdFieldName, emPrices.TextFieldNames,
                     PriceIDField, DropDownFirstText, DropDownFirstValue);
             }
         }

@@ -42,16 +42,16 @@ namespace FenviTec.Publisher.WebUI.Windows
         /// </summary>
         protected override void PopulateSelectedForeignValues()
         {
-            var bussTransaction = Em.SelectChildById(SelectedValue);
-            if (bussTransaction == null) return;
+            var transactionDetail = Em.SelectChildById(SelectedValue);
+            if (transactionDetail == null) return;
 
             if (ProductIDLabel != null)
             {
                 var emProducts = new EmProducts();
-                var trans = emProducts.SelectChildById(bussTransaction.ProductID);
-                if (trans != null)
+                var product = emProducts.SelectChildById(transactionDetail.ProductID);
+                if (product != null)
                 {
-                    ProductIDLabel.Text = string.Format("{0}: {1}", trans.ProductCode, trans.ProductName);
+                    ProductIDLabel.Text = string.Format("{0}: {1}", product.ProductCode, product.ProductName);
                 }
             }
         }

@@ -10,7 +10,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         public UcDvTransactionHeaderDetailWindow()
         {
             Em = new EmTransactionHeaders();
-            GvType = new EmTransactions();
+            GvEm = new EmTransactions();
         }
     }
 }

@@ -17,7 +17,7 @@ namespace FenviTec.Publisher.WebUI.Windows
     {
         private const string TotalUnitsLabel = "TotalUnitsLabel";
         private const string TotalAmountLabel = "TotalAmountLabel";
-        private decimal _totalPrice;
+        private decimal _totalAmount;
         private decimal _totalUnits;
 
         public DropDownList TranStatusIDField { get; set; }
@@ -36,11 +36,11 @@ namespace FenviTec.Publisher.WebUI.Windows
         public Label DelPersonLabel { get; set; }
         public ObjectDataSource GvDataSource { get; set; }
         public GridView GvControl { get; set; }
-        public IEmBase<TDetailParent, TDetailChild> GvType;
+        public IEmBase<TDetailParent, TDetailChild> GvEm;
 
         public UcDvTransactionHeaderDetailWindowBase()
         {
-            _totalPrice = 0;
+            _totalAmount = 0;
         }
 
         public override void OnLoad(object sender, EventArgs e)
@@ -160,7 +160,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         private void GvDataSourceObjectCreating(object sender,
                                                 ObjectDataSourceEventArgs e)
         {
-            e.ObjectInstance = GvType;
+            e.ObjectInstance = GvEm;
         }
 
 
@@ -170,8 +170,8 @@ namespace FenviTec.Publisher.WebUI.Windows
             var filterExpressions = FilterExpressions;
             SetFilterExpressions();
             var inputParams = e.InputParameters;
-            inputParams[SortExpressionKey] = GvType.OrdinalFieldName;
-            inputParams[SortDirectionKey] = GvType.OrdinalSortDirection;
+            inputParams[SortExpressionKey] = GvEm.OrdinalFieldName;
+            inputParams[SortDirectionKey] = GvEm.OrdinalSortDirection;
             inputParams[FilterExpressionsKey] = FilterExpressions;
             FilterExpressions = filterExpressions;
         }
@@ -181,7 +181,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             if (e.Row.RowType == DataControlRowType.DataRow)
             {
                 _totalUnits += Convert.ToDecimal(DataBinder.Eval(e.Row.DataItem, "Units"));
-                _totalPrice += Convert.ToDecimal(DataBinder.Eval(e.Row.DataItem, "Amount"));
+                _totalAmount += Convert.ToDecimal(DataBinder.Eval(e.Row.DataItem, "Amount"));
             }
             if (e.Row.RowType == DataControlRowType.Footer)
             {
@@ -191,7 +191,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
                 var totalAmountLabel = (Label)e.Row.FindControl(TotalAmountLabel);
                 if (totalAmountLabel != null)
-                    totalAmountLabel.Text = string.Format("{0:F4}", _totalPrice);
+                    totalAmountLabel.Text = string.Format("{0:F4}", _totalAmount);
             }
         }
 
@@ -215,7 +215,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             {
                 if (expressions.Length > 0)
                     expressions.Append(" and ");
-                expressions.AppendFormat("{0}={1}", GvType.KeyFieldName, entity.InvoiceNo);
+                expressions.AppendFormat("{0}={1}", GvEm.KeyFieldName, entity.InvoiceNo);
             }
 
             FilterExpressions = expressions.ToString();

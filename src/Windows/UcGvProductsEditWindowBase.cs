@@ -35,7 +35,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         /// <summary>A data manager for the Suppliers entity.</summary>
         private EmSuppliers _emSupplierDm;
         /// <summary>A data manager for the Manufacturers entity.</summary>
-        private EmManufacturers _emManuDm;
+        private EmManufacturers _emManufacturerDm;
 
         #endregion DataManager Objects
 
@@ -82,9 +82,9 @@ namespace FenviTec.Publisher.WebUI.Windows
             // Set the manufacturer drop down list
             if (ManufacturerField != null)
             {
-                _emManuDm = new EmManufacturers();
-                PopulateDropDownListFromEntity<Manufacturers, ManufacturersManufacturer>(_emManuDm, null,
-                    _emManuDm.IdFieldName, _emManuDm.TextFieldNames, ManufacturerField, DropDownFirstText, null);
+                _emManufacturerDm = new EmManufacturers();
+                PopulateDropDownListFromEntity<Manufacturers, ManufacturersManufacturer>(_emManufacturerDm, null,
+                    _emManufacturerDm.IdFieldName, _emManufacturerDm.TextFieldNames, ManufacturerField, DropDownFirstText, null);
             }
             base.OnInit(sender, e);
         }
@@ -138,14 +138,14 @@ namespace FenviTec.Publisher.WebUI.Windows
             }
             if (ModelNoField != null)
             {
-                string nountQty = WebUtils.GetValueFromControlAsString(ModelNoField);
-                if (!string.IsNullOrEmpty(nountQty))
+                string modelNo = WebUtils.GetValueFromControlAsString(ModelNoField);
+                if (!string.IsNullOrEmpty(modelNo))
                 {
                     if (filterText.Length > 0)
                     {
                         filterText.Append(" and ");
                     }
-                    filterText.AppendFormat("{0} LIKE '{1}'", "ModelNo", EscapeFilterValue(nountQty));
+                    filterText.AppendFormat("{0} LIKE '{1}'", "ModelNo", EscapeFilterValue(modelNo));
                 }
             }
             if (ProductCatField != null)
@@ -193,7 +193,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                     {
                         filterText.Append(" and ");
                     }
-                    filterText.AppendFormat("{0}={1}", _emManuDm.ForeignKeyFieldName, manufacturer);
+                    filterText.AppendFormat("{0}={1}", _emManufacturerDm.ForeignKeyFieldName, manufacturer);
                 }
             }
             // If no filters set the controlling value

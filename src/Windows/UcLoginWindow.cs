@@ -18,8 +18,8 @@ namespace FenviTec.Publisher.WebUI.Windows
         public override void OnLoad(object sender, EventArgs e)
         {
             CurrentFormState = FormState.Blank;
-            var au = new Authentication();
-            FillOutForm(au.GetPersonId());
+            var auth = new Authentication();
+            FillOutForm(auth.GetPersonId());
             base.OnLoad(sender, e);
         }
 
@@ -35,14 +35,14 @@ namespace FenviTec.Publisher.WebUI.Windows
                 if (!UcPage.IsValid) return;
 
                 // get encoded form field values
-                var sc = System.Web.HttpContext.Current.Server;
-                var username = sc.HtmlEncode(UsernameField.Text);
-                var password = sc.HtmlEncode(PasswordField.Text);
+                var server = System.Web.HttpContext.Current.Server;
+                var username = server.HtmlEncode(UsernameField.Text);
+                var password = server.HtmlEncode(PasswordField.Text);
                 var rememberme = ((RememberMeField != null) ? RememberMeField.Checked : false);
 
                 // run login method
-                var au = new Authentication();
-                if (au.LoginPerson(username, password, rememberme, null))
+                var auth = new Authentication();
+                if (auth.LoginPerson(username, password, rememberme, null))
                 {
                     CurrentFormState = FormState.Saved;
                 }
@@ -57,12 +57,12 @@ namespace FenviTec.Publisher.WebUI.Windows
 
             // fill out the field values
             var emPeople = new EmPeople();
-            var perRow = emPeople.SelectChildById(personId);
-            if (perRow == null || !perRow.RememberMe)
+            var person = emPeople.SelectChildById(personId);
+            if (person == null || !person.RememberMe)
                 return;
 
-            UsernameField.Text = perRow.Username;
-            RememberMeField.Checked = perRow.RememberMe;
+            UsernameField.Text = person.Username;
+            RememberMeField.Checked = person.RememberMe;
         }
     }
 }
