@@ -48,7 +48,7 @@ namespace FenviTec.Publisher.WebUI.App
                 }
 
                 IIdentity id = HttpContext.Current.User.Identity;
-                var cacheKey = "roles" + id.Name;
+                var cacheKey = SessionKeys.RolesKey + id.Name;
 
                 if (HttpContext.Current.Cache.Get(cacheKey) != null)
                 {

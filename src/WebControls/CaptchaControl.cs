@@ -8,6 +8,7 @@ using FenviTec.Common.UI.Security;
 using FenviTec.Common.Web;
 using FenviTec.Common.Web.UI.WebControls;
 using FenviTec.Common.System.String;
+using FenviTec.Publisher.Common.Keys;
 
 namespace FenviTec.Publisher.WebUI.WebControls
 {
@@ -39,9 +40,9 @@ namespace FenviTec.Publisher.WebUI.WebControls
         {
             var context = HttpContext.Current;
             if (context.Session != null &&
-                context.Session["Captcha"] != null)
+                context.Session[SessionKeys.Captcha] != null)
             {
-                var captcha = new Captcha((string)context.Session["Captcha"],
+                var captcha = new Captcha((string)context.Session[SessionKeys.Captcha],
                                           (int)Width.Value, (int)Height.Value, RelativeFontSize,
                                           GetTempFilename(),
                                           ConfigurationManager.AppSettings["CaptchaSound"].ToBoolean());

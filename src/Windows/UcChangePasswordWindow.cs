@@ -21,7 +21,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
         public override void SubmitClick(object sender, EventArgs e)
         {
-            CurrentFormState = "error";
+            CurrentFormState = FormState.Error;
 
             if (!UcPage.IsValid)
                 return;
@@ -44,7 +44,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                     {
                         if (people.SetPasswordCheckOld(oldPass, pass))
                         {
-                            CurrentFormState = "saved";
+                            CurrentFormState = FormState.Saved;
                         }
                         ErrorContent = people.Message;
                     }

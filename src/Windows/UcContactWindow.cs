@@ -22,13 +22,13 @@ namespace FenviTec.Publisher.WebUI.Windows {
 		public override void OnLoad(object sender, EventArgs e) {
 			_authentication = new Authentication();
 			_personManager = new EmPeople();
-			CurrentFormState = "blank";
+			CurrentFormState = FormState.Blank;
 
 			if (PopulateForm && !UcPage.IsPostBack) {
 				var personId = _authentication.GetPersonId();
 				if (personId > 0) {
 					FillOutForm(personId);
-					CurrentFormState = "edit";
+					CurrentFormState = FormState.Edit;
 				}
 			}
 
@@ -36,7 +36,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 		}
 
 		public override void SubmitClick(object sender, EventArgs e) {
-			CurrentFormState = "error";
+			CurrentFormState = FormState.Error;
 
 			if (!UcPage.IsValid) {
 				return;
@@ -59,14 +59,14 @@ namespace FenviTec.Publisher.WebUI.Windows {
 			if ( !string.IsNullOrEmpty( name ) && !string.IsNullOrEmpty( email ) && !string.IsNullOrEmpty( message.ToString() ) ) {
 				var mailController = new Email(email, ConfigurationManager.AppSettings["Admin_Email"], subject, message.ToString(), null);
 				if (mailController.Send()) {
-					CurrentFormState = "saved";
+					CurrentFormState = FormState.Saved;
 				} else {
 					ErrorContentLabel.Text = mailController.Error;
 				}
 			}
 
 			base.SubmitClick(sender, e);
-			if (CurrentFormState == "saved") {
+			if (CurrentFormState == FormState.Saved) {
 				ClearFormControls(FieldSet);
 			}
 		}

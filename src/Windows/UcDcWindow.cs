@@ -163,7 +163,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 			}
 
 			SelectedValue = newId;
-			DcControlRowCommand("Select", null);
+			DcControlRowCommand(FormCommand.Select, null);
 		}
 
 		public virtual void DcControlRowCommand(string commandName, string commandArgument) {
@@ -173,19 +173,19 @@ namespace FenviTec.Publisher.WebUI.Windows {
 			}
 
 			switch (commandName) {
-				case "Next":
+				case FormCommand.Next:
 					SelectedValue = NextId;
 					break;
 
-				case "Previous":
+				case FormCommand.Previous:
 					SelectedValue = PrevId;
 					break;
 
-				case "New":
+				case FormCommand.New:
 					SelectedValue = 0;
 					break;
 
-				case "Cancel":
+				case FormCommand.Cancel:
 					SelectedValue = PrevId;
 					break;
 			}

@@ -245,8 +245,8 @@ namespace FenviTec.Publisher.WebUI.Windows
         protected void DvControlItemCommand(object sender, DetailsViewCommandEventArgs e)
         {
             // Handle the system events string is necessary for javascript confirm code.
-            if (e.CommandName == "New" || e.CommandName == FormCommand.Insert
-                || e.CommandName == FormCommand.Update || e.CommandName == "Edit")
+            if (e.CommandName == FormCommand.New || e.CommandName == FormCommand.Insert
+                || e.CommandName == FormCommand.Update || e.CommandName == FormCommand.Edit)
             {
                 return;
             }

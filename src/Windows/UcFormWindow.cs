@@ -84,7 +84,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         {
             base.OnInit(e);
 
-            CurrentFormState = "blank";
+            CurrentFormState = FormState.Blank;
 
             HttpContext context = HttpContext.Current;
 
@@ -202,7 +202,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
         public virtual void SubmitClick(object sender, EventArgs e)
         {
-            if (UcPage.IsValid && CurrentFormState == "saved")
+            if (UcPage.IsValid && CurrentFormState == FormState.Saved)
             {
                 Button button = (Button)sender;
                 if (button == null)
@@ -251,24 +251,24 @@ namespace FenviTec.Publisher.WebUI.Windows
 
             switch (commandName)
             {
-                case "Select":
+                case FormCommand.Select:
                     redirectUrl = new StringBuilder(GetRedirectFilename(SelectUrl, commandArgument));
                     break;
-                case "Next":
+                case FormCommand.Next:
                     redirectUrl = new StringBuilder(NextUrl);
                     break;
-                case "Previous":
+                case FormCommand.Previous:
                     redirectUrl = new StringBuilder(PreviousUrl);
                     break;
-                case "New":
+                case FormCommand.New:
                     break;
-                case "Link":
+                case FormCommand.Link:
                     redirectUrl = new StringBuilder(LinkUrl);
                     break;
-                case "Cancel":
+                case FormCommand.Cancel:
                     redirectUrl = new StringBuilder(CancelUrl);
                     break;
-                case "Exit":
+                case FormCommand.Exit:
                     redirectUrl = new StringBuilder(ReturnUrl);
                     break;
             }
@@ -574,7 +574,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             if (!Equals(dataEntities, default(TParent)) && (dataEntities.Items != null))
             {
                 Array.Sort(dataEntities.Items, new DataEntitiesDataEntityComparer<TChild>(ordinalFieldName ?? emBase.OrdinalFieldName));
-                if (ordinalDirection == "Descending")
+                if (ordinalDirection == DcSortDirection.Descending)
                 {
                     Array.Reverse(dataEntities.Items);
                 }
@@ -736,7 +736,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
             switch (CurrentFormState)
             {
-                case "saved":
+                case FormState.Saved:
                     if (SavedContentLabel != null)
                     {
                         if (!string.IsNullOrEmpty(SavedContent))
@@ -747,7 +747,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                         SavedContentLabel.Visible = true;
                     }
                     break;
-                case "edit":
+                case FormState.Edit:
                     if (EditContentLabel != null)
                     {
                         if (!string.IsNullOrEmpty(EditContent))
@@ -760,7 +760,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
                     SetSubmitButtonText(SubmitButtonEditText);
                     break;
-                case "error":
+                case FormState.Error:
                     if (ErrorContentLabel != null)
                     {
                         if (!string.IsNullOrEmpty(ErrorContent))

@@ -34,7 +34,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             Em = new EmPeople();
 
             // initialise the drop down list 
-            PopulateDropDownListFromFormVal(TitleField, "Title", DropDownFirstText, string.Empty);
+            PopulateDropDownListFromFormVal(TitleField, FormValTitleKey, DropDownFirstText, string.Empty);
 
             // call the base method 
             base.OnInit(sender,e);

@@ -94,10 +94,10 @@ namespace FenviTec.Publisher.WebUI.Windows {
 
 		protected virtual void GvControlSorting(object sender, GridViewSortEventArgs e) {
 			if (SortExpression != null && SortExpression == e.SortExpression) {
-				SortDirection = SortDirection == "Ascending" ? "Descending" : "Ascending";
+				SortDirection = SortDirection == DcSortDirection.Ascending ? DcSortDirection.Descending : DcSortDirection.Ascending;
 			} else {
 				SortExpression = e.SortExpression;
-				SortDirection = "Ascending";
+				SortDirection = DcSortDirection.Ascending;
 			}
 
 			DcDataSource.SelectParameters[SortExpressionKey].DefaultValue = SortExpression;
@@ -124,19 +124,19 @@ namespace FenviTec.Publisher.WebUI.Windows {
 		}
 
 		public virtual void GvControlRowCommand(object sender, GridViewCommandEventArgs e) {
-			if (e.CommandName != "New" &&
-					e.CommandName != "Edit" &&
-					e.CommandName != "Cancel" &&
+			if (e.CommandName != FormCommand.New &&
+					e.CommandName != FormCommand.Edit &&
+					e.CommandName != FormCommand.Cancel &&
 					e.CommandName != FormCommand.Page &&
 					e.CommandName != FormCommand.Sort) {
 				SetSelectedValueFromRowCommand(sender, e);
 			}
 
-			if (e.CommandName == "Link" && !string.IsNullOrEmpty(LinkUrl)) {
+			if (e.CommandName == FormCommand.Link && !string.IsNullOrEmpty(LinkUrl)) {
 				FilterExpressions = GetLinkUrlFilterExpressions((string)e.CommandArgument);
 			}
 
-			if (e.CommandName == "New" || e.CommandName == "Next" || e.CommandName == "Previous" || e.CommandName == "Link" || e.CommandName == "Exit") {
+			if (e.CommandName == FormCommand.New || e.CommandName == FormCommand.Next || e.CommandName == FormCommand.Previous || e.CommandName == FormCommand.Link || e.CommandName == FormCommand.Exit) {
 				DcControlRowCommand(e.CommandName, (string)e.CommandArgument);
 			}
 		}
@@ -151,7 +151,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 			SortExpression = DcDataSource.SelectParameters[SortExpressionKey].DefaultValue;
 			SortDirection = DcDataSource.SelectParameters[SortDirectionKey].DefaultValue;
 			FilterExpressions = DcDataSource.SelectParameters[FilterExpressionsKey].DefaultValue;
-			DcControlRowCommand("Select", null);
+			DcControlRowCommand(FormCommand.Select, null);
 		}
 
 		private void GvControlDataBound(object sender, EventArgs e) {

@@ -18,7 +18,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         {
             Authentication auth = new Authentication();
             auth.LogoutPerson(auth.GetPersonId());
-            CurrentFormState = "saved";
+            CurrentFormState = FormState.Saved;
             base.SubmitClick(sender, e);
         }
 

@@ -22,7 +22,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         public override void SubmitClick(object sender,
                                          System.EventArgs e)
         {
-            CurrentFormState = "error";
+            CurrentFormState = FormState.Error;
             if (!UcPage.IsValid)
             {
                 return;
@@ -41,7 +41,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 {
                     if (SendNewPassword(person, password))
                     {
-                        CurrentFormState = "saved";
+                        CurrentFormState = FormState.Saved;
 
                         if (!string.IsNullOrEmpty(ConfigurationManager.AppSettings["NewPassword_Redirect"]))
                         {

@@ -25,7 +25,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 		}
 
 		public override void OnLoad(object sender, EventArgs e) {
-			CurrentFormState = "blank";
+			CurrentFormState = FormState.Blank;
 
 			if (!UcPage.IsPostBack) {
 				var personId = _authentication.GetPersonId();
@@ -33,7 +33,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 					var personDataEntity = _personManager.SelectPersonById(personId);
 					if (personDataEntity != null && personDataEntity.NoTimesLoggedIn > 0) {
 						FillOutForm(personId);
-						CurrentFormState = "edit";
+						CurrentFormState = FormState.Edit;
 					}
 				}
 			}
@@ -42,7 +42,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 		}
 
 		public override void SubmitClick(object sender, EventArgs e) {
-			CurrentFormState = "error";
+			CurrentFormState = FormState.Error;
 
 			if (!UcPage.IsValid) {
 				return;
@@ -64,7 +64,7 @@ namespace FenviTec.Publisher.WebUI.Windows {
 					if (personDataEntity.ID > 0) {
 						personDataEntity.ID = _authentication.UpdatePersonInfo(personDataEntity.ID);
 
-						CurrentFormState = "saved";
+						CurrentFormState = FormState.Saved;
 					} else {
 						ErrorContent = _personManager.Message;
 					}

@@ -29,7 +29,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         }
         public override void OnLoad(object sender, EventArgs e)
         {
-            CurrentFormState = "blank";
+            CurrentFormState = FormState.Blank;
             if (!UcPage.IsPostBack)
             {
                 var personId = _authentication.GetPersonId();
@@ -39,7 +39,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                     if (person != null && person.NoTimesLoggedIn > 0)
                     {
                         FillOutForm(personId);
-                        CurrentFormState = "edit";
+                        CurrentFormState = FormState.Edit;
                     }
                 }
             }
@@ -47,7 +47,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         }
         public override void SubmitClick(object sender, EventArgs e)
         {
-            CurrentFormState = "error";
+            CurrentFormState = FormState.Error;
             if (!UcPage.IsValid) return;
 
             int personId = _authentication.GetPersonId();
@@ -72,7 +72,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                     person.ID = _personManager.Update(person);
                     if (person.ID > 0)
                     {
-                        CurrentFormState = "saved";
+                        CurrentFormState = FormState.Saved;
                         person.ID = _authentication.UpdatePersonInfo(person.ID);
                         if (!string.IsNullOrEmpty(NextUrl)) HttpContext.Current.Server.Transfer(NextUrl);
                     }
