@@ -113,7 +113,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
             _personId = _authentication.GetPersonId();
 
-            CurrentFormState = "blank";
+            CurrentFormState = FormState.Blank;
 
             if (_personId > 0)
             {
@@ -132,7 +132,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
                     DisableControls(pageControls);
 
-                    CurrentFormState = "edit";
+                    CurrentFormState = FormState.Edit;
 
                     if (!UcPage.IsPostBack)
                         FillOutForm(_personId);
@@ -147,7 +147,7 @@ namespace FenviTec.Publisher.WebUI.Windows
     {
         HttpContext curContext = HttpContext.Current;
 
-        CurrentFormState = "error";
+        CurrentFormState = FormState.Error;
 
         if (!UcPage.IsValid)
             return;
@@ -184,7 +184,7 @@ namespace FenviTec.Publisher.WebUI.Windows
             ErrorContent = "You must accept the Terms and Conditions";
             return;
         }
-        bool remMe = RememberMeField != null && RememberMeField.Enabled && RememberMeField.Checked;
+        bool rememberMe = RememberMeField != null && RememberMeField.Enabled && RememberMeField.Checked;
 
         if ((PassField != null && !PassField.Enabled) || password == confirmPass)
         {
@@ -234,7 +234,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 {
                     if (_personEm.UpdatePerson(person, password) > 0)
                     {
-                        CurrentFormState = "saved";
+                        CurrentFormState = FormState.Saved;
                                                 
                         // Reload the information in the session so they can go to the next bit straight away.
                         _authentication.UpdatePersonInfo(person.ID);
@@ -246,12 +246,12 @@ namespace FenviTec.Publisher.WebUI.Windows
                 {
                     if (_personEm.InsertPerson(person, password) > 0)
                     {
-                        CurrentFormState = "saved";
+                        CurrentFormState = FormState.Saved;
                                                                         
                         SendWelcomeEmail(person);
                         SendAdminEmail(person);
                         // Log them in straight away
-                        if (!_authentication.LoginPerson(person.Username, password, remMe, NextUrl))
+                        if (!_authentication.LoginPerson(person.Username, password, rememberMe, NextUrl))
                         {
                             ErrorContent = _authentication.ErrorMessage;
                         }
@@ -460,17 +460,17 @@ namespace FenviTec.Publisher.WebUI.Windows
         if (!UcPage.IsValid)
             return;
 
-        bool isActive = false;
+        bool isValid = false;
         if (DobDayField != null && DobDayField.SelectedValue != null)
         {
-            var now = ParseDateTimeDropDowns(DobDayField, DobMonthField, DobYearField);
-            if (now != DateTime.MinValue)
+            var dateOfBirth = ParseDateTimeDropDowns(DobDayField, DobMonthField, DobYearField);
+            if (dateOfBirth != DateTime.MinValue)
             {
-                DobField.Text = now.ToString(DateFormat);
-                isActive = true;
+                DobField.Text = dateOfBirth.ToString(DateFormat);
+                isValid = true;
             }
         }
-        args.IsValid = isActive;
+        args.IsValid = isValid;
 
     } // DobCusValServerValidate
 
@@ -508,7 +508,7 @@ namespace FenviTec.Publisher.WebUI.Windows
     public static DateTime ParseDateTimeDropDowns(DropDownList dayField, DropDownList monthField,
         DropDownList yearDropDownList)
     {
-        DateTime now = DateTime.MinValue;
+        DateTime date = DateTime.MinValue;
 
         int d, m, y;
         HttpServerUtility server = HttpContext.Current.Server;
@@ -521,10 +521,10 @@ namespace FenviTec.Publisher.WebUI.Windows
             dateString.Append(d.ToString());
             dateString.Append("/").Append(m.ToString());
             dateString.Append("/").Append(y.ToString());
-            DateTime.TryParseExact(dateString.ToString(), "d/M/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out now);
+            DateTime.TryParseExact(dateString.ToString(), "d/M/yyyy", CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
         }
 
-        return now;
+        return date;
     }
 
     #endregion
