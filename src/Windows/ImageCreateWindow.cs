@@ -143,9 +143,6 @@ namespace FenviTec.Publisher.WebUI.Windows
             brush.Dispose();
             brush = new SolidBrush(fontColor);
 
-            // Text Alignment
-            new StringFormat();
-
             // Draw the text onto the image
             g.DrawString(text, // string of text
                          font, // font

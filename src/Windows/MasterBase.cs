@@ -277,9 +277,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                 return null;
             }
 
-            var returnValue = (string)value;
-
-            return returnValue;
+            return (string)value;
         }
 
         #endregion Protected Methods
@@ -399,14 +397,12 @@ namespace FenviTec.Publisher.WebUI.Windows
                     // e.g. Menu/AnalysisReportingPeriod.min.js
                     var relativeFilepath = filepath.Substring(absoluteJavascriptDir.Length).TrimStart(Path.DirectorySeparatorChar).Replace(Path.DirectorySeparatorChar, '/');
                     var scriptControl = new HtmlGenericControl("script") { ID = Path.ChangeExtension(relativeFilepath, null).Replace('/', '_') + "Javascript" };
-
-                    var scriptCtrl = scriptControl;
-                    scriptCtrl.Attributes.Add("type", "text/javascript");
+                    scriptControl.Attributes.Add("type", "text/javascript");
 
                     // e.g. ../../Common/Javascript/AnalysisReportingPeriod.min.js
-                    scriptCtrl.Attributes.Add("src", GetRelativePrefix() + relativeJavascriptDir + "/" + relativeFilepath);
+                    scriptControl.Attributes.Add("src", GetRelativePrefix() + relativeJavascriptDir + "/" + relativeFilepath);
 
-                    Page.Header.Controls.AddAt(Page.Header.Controls.Count, scriptCtrl);
+                    Page.Header.Controls.AddAt(Page.Header.Controls.Count, scriptControl);
                 }
             }
         }
@@ -461,13 +457,11 @@ namespace FenviTec.Publisher.WebUI.Windows
                 foreach (var filepath in files)
                 {
                     var cssControl = new HtmlLink { ID = Path.GetFileNameWithoutExtension(filepath) };
-
-                    var cssCtrl = cssControl;
-                    cssCtrl.Attributes.Add("type", "text/css");
-                    cssCtrl.Attributes.Add("rel", "stylesheet");
+                    cssControl.Attributes.Add("type", "text/css");
+                    cssControl.Attributes.Add("rel", "stylesheet");
 
                     // e.g. ~/WebsiteTest/Common/Style/AnalysisReportingPeriod.css
-                    cssCtrl.Href = "~/" + _websitePath + relativeCssDir + "/" + Path.GetFileName(filepath);
+                    cssControl.Href = "~/" + _websitePath + relativeCssDir + "/" + Path.GetFileName(filepath);
 
                     Page.Header.Controls.Add(cssControl);
                 }

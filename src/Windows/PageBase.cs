@@ -15,7 +15,7 @@ namespace FenviTec.Publisher.WebUI.Windows
         protected void PageBase_PreInit(object sender, EventArgs e)
         {
             if (Master == null) return;
-            if (Master != null) DomainName = ((MasterBase)Master).DomainName;
+            DomainName = ((MasterBase)Master).DomainName;
         }
     }
 }

@@ -1,9 +1,10 @@
 using System;
+using FenviTec.Publisher.Data.DataEntities;
 using FenviTec.Publisher.Data.DataManagers;
 
 namespace FenviTec.Publisher.WebUI.Windows
 {
-    public class UcDvManufacturerDetailWindow : UcDvWindow<FenviTec.Publisher.Data.DataEntities.Manufacturers, FenviTec.Publisher.Data.DataEntities.ManufacturersManufacturer>
+    public class UcDvManufacturerDetailWindow : UcDvWindow<Manufacturers, ManufacturersManufacturer>
     {
         #region Overrides of UcDvWindow
 

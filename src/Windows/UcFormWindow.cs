@@ -532,9 +532,7 @@ namespace FenviTec.Publisher.WebUI.Windows
                     texts.AddRange(formVal.Values.Split(new[] { ',' }));
                 }
 
-                List<string> values = texts;
-
-                PopulateDropDownList(dropDownList, texts, values, firstEntryText, firstEntryValue);
+                PopulateDropDownList(dropDownList, texts, texts, firstEntryText, firstEntryValue);
             }
         }
 
@@ -929,7 +927,7 @@ namespace FenviTec.Publisher.WebUI.Windows
 
                     if (textBox.Width == Unit.Empty)
                     {
-                        textBox.Width = (Unit)DefaultBoxWidth;
+                        textBox.Width = DefaultBoxWidth;
                     }
 
                     if (textBox.MaxLength <= 0)

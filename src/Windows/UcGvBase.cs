@@ -58,18 +58,16 @@ namespace FenviTec.Publisher.WebUI.Windows
         }
         protected override object SaveControlState()
         {
+            object basePcs = base.SaveControlState();
+            if (UcGridView != null && UcGridView.ControlState != null)
             {
-                object basePcs = base.SaveControlState();
-                if (UcGridView != null && UcGridView.ControlState != null)
+                if (basePcs != null)
                 {
-                    if (basePcs != null)
-                    {
-                        return new Pair(basePcs, UcGridView.ControlState);
-                    }
-                    return UcGridView.ControlState;
+                    return new Pair(basePcs, UcGridView.ControlState);
                 }
-                return basePcs;
+                return UcGridView.ControlState;
             }
+            return basePcs;
         }
         protected override void LoadControlState(object state)
         {
